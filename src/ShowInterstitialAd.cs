@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ShowInterstitialAd : MonoBehaviour {
+
+	public void ShowAd(){
+	}
+
+}
