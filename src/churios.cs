@@ -12,8 +12,8 @@ public class churios : MonoBehaviour
     public float[] BarSpeed = new float[6];
     public GameObject[] Charecters, CharPos, CharPopUp, CharLoaders, CharLoadBar, charEyeset, machineLoaders, MachineLoadBars, MachineLocks
                                      , machinetop, PlateOnMachines, BowlRunObjs, EmptyBowls, machinecream, creams, ketchups, SauceHit, CketchupOvertop, MketchupOvertop, tableclothOntable
-                                    , PlateOnTables, FoodOnMachinePlate, FoodOnPlate, SauceInsideBowl, ticks, machineBtns, MachineBtnArrows, coinBtns, RunObjects, TutotrialObjs
-                                    , PopUpFood1, PopupSauce1, PopupFood2, plateOnTray, PopupSauce2, fryer, fryerLoader, FryLoadBar, fryinPart
+                                    , PlateOnTables, FoodOnMachinePlate, FoodOnPlate, SauceInsideBowl, ticks, machineBtns, MachineBtnArrows, coinBtns, RunObjects, TutotrialObjs;
+    public GameObject PopUpFood1, PopupSauce1, PopupFood2, plateOnTray, PopupSauce2, fryer, fryerLoader, FryLoadBar, fryinPart
                                     , dustbin, scoreboard, Cream, MixtureBowl, Hand, foodPlate, CurObj, bowlObj, tempCurObj, SuceTempObj, levelStarPanel, levelCompletePanel
                                     , finalSauceObj, KetchupTempObj, myManager, fryerTempObj, levelComplete;
     public float hitValue, CharHit, BowlHit;
