@@ -4,8 +4,8 @@ using UnityEngine;
 using WelbeVel.Common.Extentions;
 
 /// <summary>
-/// Persistent singleton over the Heyzap SDK. Init starts the SDK and listens to its ad reports, which come
-/// back as this handler's events with the ad tag; the other calls pass straight to the SDK.
+/// Persistent singleton over the Heyzap SDK: the SDK's ad reports come back as this handler's events with
+/// the ad tag; Init starts the SDK and the other calls pass straight to it.
 /// </summary>
 public class HeyzapHandler : MonoBehaviour
 {
@@ -40,14 +40,14 @@ public class HeyzapHandler : MonoBehaviour
     {
         Instance = this;
         DontDestroyOnLoad(gameObject);
+        HZBannerAd.SetDisplayListener(BannerListener);
+        HZInterstitialAd.SetDisplayListener(InterstitialListener);
+        HZIncentivizedAd.SetDisplayListener(RewardedVideoListener);
     }
 
     public void Init()
     {
         HeyzapAds.Start(_publisherId, HeyzapAds.FLAG_NO_OPTIONS);
-        HZBannerAd.SetDisplayListener(BannerListener);
-        HZInterstitialAd.SetDisplayListener(InterstitialListener);
-        HZIncentivizedAd.SetDisplayListener(RewardedVideoListener);
     }
 
     private void BannerListener(string state, string tag)

@@ -10,19 +10,26 @@ public class VideoAdsManager : MonoBehaviour
     public UnityEvent OnComplete;
     public UnityEvent OnNotReady;
     public UnityEvent OnAvailable;
+    bool wasAvailable;
 
-    void Start()
+    void OnEnable()
     {
+        wasAvailable = false;
+        CG_MediationHandler.Instance.RequestRewardBasedVideo();
     }
 
     void Update()
     {
-
+        bool available = VideoAdHandler.Instance.IsRewardedVideoAvailable();
+        if (available && !wasAvailable) RewardedVideoAdAvailable("");
+        wasAvailable = available;
     }
 
     public void ShowRewardedAd()
     {
         Debug.Log("RewardAd - ShowRewardedAd - Begin");
+        if (!VideoAdHandler.Instance.IsRewardedVideoAvailable()) RewardedVideoAdShowFailed("");
+        VideoAdHandler.Instance.ShowRewardVideo(() => RewardedVideoAdResultComplete(""));
     }
 
     /// <summary>

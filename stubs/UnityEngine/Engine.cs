@@ -295,6 +295,28 @@ namespace UnityEngine
             SceneManager.RaiseLoaded(scene, load.mode);
         }
 
+        private static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (var t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                        yield return f;
+        }
+
+        /// <summary>As the engine's serializer leaves them: no serialized string, array, list or event is null.</summary>
+        internal static void InitSerialized(Component c)
+        {
+            foreach (var f in SerializedFields(c.GetType()))
+            {
+                if (f.GetValue(c) != null) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(c, "");
+                else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (typeof(Events.UnityEventBase).IsAssignableFrom(t) || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+                    f.SetValue(c, Activator.CreateInstance(t));
+            }
+        }
+
         /// <summary>Copies an object with its children and components; references inside the copy point into the copy.</summary>
         internal static T Clone<T>(T original, Transform parent) where T : Object
         {
@@ -342,10 +364,8 @@ namespace UnityEngine
                 return v;
             }
             foreach (var (from, to) in pairs)
-                for (var t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
-                            f.SetValue(to, Remap(f.GetValue(from), f.FieldType));
+                foreach (var f in SerializedFields(from.GetType()))
+                    f.SetValue(to, Remap(f.GetValue(from), f.FieldType));
             foreach (var (from, to) in pairs)
                 if (from is Behaviour fb) ((Behaviour)to).enabled = fb.enabled;
             if (copy.activeInHierarchy) Activate(copy);

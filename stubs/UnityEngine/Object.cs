@@ -94,6 +94,7 @@ namespace UnityEngine
                 if (GetComponent(r.type) == null) AddComponent(r.type);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            Engine.InitSerialized(c);
             components.Add(c);
             if (activeInHierarchy) Engine.Wake(c);
             return c;

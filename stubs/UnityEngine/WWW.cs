@@ -1,4 +1,5 @@
 // Stand-in for Unity's WWW: a real HTTP GET. A coroutine that yields it waits until the reply is in.
+using System;
 using System.Buffers.Binary;
 using System.Net.Http;
 using System.Threading.Tasks;

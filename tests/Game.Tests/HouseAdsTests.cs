@@ -58,6 +58,7 @@ public class HouseAdsTests : IDisposable
         Assert.Equal(HouseAdsServer.ImageHeight, banner.instImage.sprite.rect.height);
         Assert.Contains("spotid=" + HouseAdsServer.SpotId + "&adid=" + HouseAdsServer.AdId, server.Impressions[0]);
         Assert.Empty(Engine.OpenedURLs);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -81,13 +82,13 @@ public class HouseAdsTests : IDisposable
         server.Packed = "zero";
         var banner = NewBanner();
 
-        FrameUntil(() => server.Loads.Count == 1);
-        var clock = Stopwatch.StartNew();
-        while (clock.ElapsedMilliseconds < 300)
-            Engine.Frame();
+        FrameUntil(() => Engine.Logs.Exists(line => line.Contains("Install check zero")));
+        Engine.Run(1f);
 
+        Assert.Single(server.Loads);
         Assert.Null(banner.instImage.sprite);
         Assert.Empty(server.Impressions);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]

@@ -181,7 +181,7 @@ namespace WelbeVel.LoadingScreen.Impl {
             _analyticsHandler.LogScreen(name);
             AsyncOperation async = _sceneLoader.LoadSceneAsync(name, LoadMode.Single);
             while (!async.isDone) {
-                _currentProgress = async.progress;
+                _currentProgress = async.progress * 100;
                 yield return async.isDone;
             }
             _currentProgress = 100;

@@ -1,0 +1,277 @@
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 7: the cake level as its scene joins it. The level select starts it, customers walk in, cakes
+/// (two buns baked under the lid, then layered on the plate) and cups are made with the drag handlers
+/// and served, table coins pay toward the target, the level ends and the next level opens.
+/// Also the level parts the chicken level's tests share.
+/// </summary>
+public class CakeLevelTests
+{
+    /// <summary>A place on the canvas, which lies 100 in front of the camera as the dragged items do.</summary>
+    internal static Vector3 At(float x, float y) => new Vector3(x, y, 100);
+
+    /// <summary>An object the player can drag (it has the CanvasGroup that EnableDrag switches).</summary>
+    internal static GameObject Item(string name, GameObject parent, Vector3 pos, bool active = true)
+    {
+        var go = TestKit.Img(name, parent, active, pos);
+        go.AddComponent<CanvasGroup>();
+        return go;
+    }
+
+    /// <summary>Gives the object the reward particle that PlayRewardParticle plays.</summary>
+    internal static GameObject Fx(GameObject go)
+    {
+        TestKit.Particle("Reward", go);
+        return go;
+    }
+
+    internal static void Drag(System.Action<GameObject> begin, System.Action move, System.Action end, GameObject item, GameObject target)
+    {
+        begin(item);
+        TestKit.PointAt(target);
+        move();
+        end();
+    }
+
+    /// <summary>Runs frames until done holds, at most the given seconds.</summary>
+    internal static void Until(System.Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.02f) Engine.Frame();
+        Assert.True(done());
+    }
+
+    /// <summary>The level-select popup: six locks and buttons; a level button starts the level.</summary>
+    internal static TargetManager LevelSelect(string mode, UnityAction init)
+    {
+        var popup = TestKit.Obj("LevelPop");
+        var select = popup.AddComponent<TargetManager>();
+        select.levelMode = mode;
+        select.lockP = TestKit.Obj("Locks", popup);
+        select.btnP = TestKit.Obj("Buttons", popup);
+        TestKit.Imgs("Lock", 6, select.lockP);
+        TestKit.Imgs("Level", 6, select.btnP);
+        UnityEventTools.AddPersistentListener(select.InitLevel, init);
+        return select;
+    }
+
+    /// <summary>A customer's table coin, hidden until the customer pays; a tap flies it to the counter.</summary>
+    internal static GameObject Coin(int seat, Text counter, UnityAction paid)
+    {
+        var coin = Item("Coin" + seat, null, At(10 * seat, 10), false);
+        var control = coin.AddComponent<CoinDragControl>();
+        control.endPos = counter.gameObject;
+        control.coinTxt = counter;
+        UnityEventTools.AddPersistentListener(control.updateTarget, paid);
+        return coin;
+    }
+
+    /// <summary>The two seats: customers walking from off-screen to their places, with eyes, order popup, patience bar and coin.</summary>
+    internal static void Seats(out GameObject[] characters, out GameObject[] starts, out GameObject[] ends,
+        out EyeBlinkControl[] eyes, out GameObject[] popups, out GameObject[] bars, out GameObject[] coins, Text counter, UnityAction paid)
+    {
+        characters = new GameObject[2]; starts = new GameObject[2]; ends = new GameObject[2];
+        eyes = new EyeBlinkControl[2]; popups = new GameObject[2]; bars = new GameObject[2]; coins = new GameObject[2];
+        for (int n = 0; n < 2; n++)
+        {
+            starts[n] = TestKit.Img("Door" + n, pos: At(-50, 30));
+            ends[n] = TestKit.Img("Seat" + n, pos: At(20 * n, 30));
+            characters[n] = Fx(TestKit.Img("Customer" + n, pos: starts[n].transform.position));
+            eyes[n] = TestKit.Img("Eyes", characters[n]).AddComponent<EyeBlinkControl>();
+            popups[n] = TestKit.Obj("Order", characters[n], false);
+            bars[n] = TestKit.Obj("Patience", popups[n]);
+            coins[n] = Coin(n, counter, paid);
+        }
+    }
+
+    /// <summary>The cake scene: the level, its table, oven and seats, and the level select that starts it.</summary>
+    static CakeLevel Build()
+    {
+        Random.InitState(7);
+        TestKit.Sound();
+        var level = TestKit.Obj("CakeLevel").AddComponent<CakeLevel>();
+        var table = TestKit.Obj("Table");
+        level.TopPanel = TestKit.Obj("TopPanel");
+        level.coinTxt = TestKit.Label("Coins", level.TopPanel);
+        Fx(level.coinTxt.gameObject);
+        level.TargetTxt = TestKit.Label("Target", level.TopPanel);
+        level.LvlTxt = TestKit.Label("Level", level.TopPanel);
+        level.Loader = TestKit.Obj("Loader", active: false);
+        level.Bar = TestKit.Obj("Bar", level.Loader);
+        level.hand = TestKit.Obj("Hand", active: false);
+        level.arrow1 = TestKit.Obj("LidArrow");
+        level.arrow2 = TestKit.Obj("MachineArrow");
+        level.outerParent = TestKit.Obj("DragLayer");
+        level.MachineBtn = Item("MachineButton", table, At(40, -10));
+        level.Lid = Item("Lid", table, At(40, 0));
+        level.Dustbin = TestKit.Img("Dustbin", table, pos: At(60, 0));
+        level.lidSpr = TestKit.Sprs("Lid", 2);
+        level.charSpr = TestKit.Sprs("Customer", 4);
+        level.ToppingSpr = level.popToppingSpr = TestKit.Sprs("Topping", 19);
+
+        // Table items by drag id: 0 and 4 are the baked bases, 12 the plate, 13 and 14 the cups, 15 the bun.
+        level.TableDragItems = new GameObject[19];
+        for (int i = 0; i < 19; i++) level.TableDragItems[i] = Item(i + "-Item", table, At(2 * i, -20));
+        level.baseBun = level.TableDragItems[15];
+        level.RunObj = new GameObject[19];
+        level.DragDummySprite = new Sprite[19];
+        level.MachineBaseCooked = new[] { level.TableDragItems[0], level.TableDragItems[4] };
+        level.MachineBaseFresh = TestKit.Imgs("Bun", 2, level.Lid, false);
+        foreach (var go in level.MachineBaseCooked) { go.transform.position = At(40, 0); go.SetActive(false); }
+        foreach (var go in level.MachineBaseFresh) go.AddComponent<CanvasRenderer>();
+        level.Plate = new[] { level.TableDragItems[12] };
+        level.Cups = new[] { level.TableDragItems[13], level.TableDragItems[14] };
+        level.Plate[0].transform.position = At(0, 0);
+        level.Cups[0].transform.position = At(10, 0);
+        level.Cups[1].transform.position = At(20, 0);
+        level.Topping1 = TestKit.Imgs("Layer", 5, level.Plate[0]);
+        level.cupTopping1 = TestKit.Imgs("Fill", 4, level.Cups[0]);
+        level.cupTopping2 = TestKit.Imgs("Fill", 4, level.Cups[1]);
+        foreach (var go in level.Topping1) Fx(go);
+        foreach (var go in level.cupTopping1) Fx(go);
+        foreach (var go in level.cupTopping2) Fx(go);
+
+        Seats(out level.characters, out level.CharStartPos, out level.CharEndPos, out level.CharEye,
+            out level.charPopup, out level.popBar, out level.tableCoin, level.coinTxt, level.updateTarget);
+        level.platePop = new GameObject[2];
+        level.cupPop = new GameObject[2];
+        for (int n = 0; n < 2; n++)
+        {
+            level.platePop[n] = TestKit.Obj("CakeOrder", level.charPopup[n], false);
+            level.cupPop[n] = TestKit.Obj("CupOrder", level.charPopup[n], false);
+            TestKit.Imgs("Icon", 5, level.platePop[n]);
+            TestKit.Imgs("Icon", 4, level.cupPop[n]);
+        }
+        level.curCharPopup = (GameObject[])level.platePop.Clone();
+        level.popup1Topping = new GameObject[5];
+        level.popup2Topping = new GameObject[5];
+
+        level.LevelComplete = TestKit.Obj("LevelComplete", active: false);
+        level.Score_Txt2 = TestKit.Label("Score", level.LevelComplete);
+        level.Level_Txt2 = TestKit.Label("Level", level.LevelComplete);
+        level.Coins_Txt2 = TestKit.Label("Coins", level.LevelComplete);
+        level.targetMngr = LevelSelect("Cake", level.PreSetGameFunctions);
+        level.LevelPop = level.targetMngr.gameObject;
+        return level;
+    }
+
+    /// <summary>A fresh scene whose first frame has run and whose level button n has been tapped.</summary>
+    static CakeLevel Play(int n)
+    {
+        Engine.Reset();
+        var level = Build();
+        Engine.Frame();
+        level.targetMngr.startLevel(n);
+        return level;
+    }
+
+    static void Drag(CakeLevel level, GameObject item, GameObject target) =>
+        Drag(level.beginItemsDrag, level.onDragItems, level.EndDragItems, item, target);
+
+    /// <summary>
+    /// Makes and serves what the customer in the seat asked for. A cup order is the cup, 11, 16 or 17,
+    /// then 8 or 9; a cake order is base 0, a cream, base 4, a second cream + 4, then a decoration.
+    /// With wrongCream the cake gets another first cream.
+    /// </summary>
+    static void Serve(CakeLevel level, int seat, bool wrongCream = false)
+    {
+        int[] order = seat == 0 ? level.Order1 : level.Order2;
+        var items = level.TableDragItems;
+        if (order[0] >= 13)
+        {
+            var cup = level.Cups[order[0] - 13];
+            foreach (int id in new[] { 11, order[2], order[3] }) Drag(level, items[id], cup);
+            Drag(level, cup, level.characters[seat]);
+            return;
+        }
+        if (level.Lid.GetSprite() != level.lidSpr[1]) level.LidOpenClose();
+        Drag(level, items[15], level.Lid);
+        Drag(level, items[15], level.Lid);
+        level.LidOpenClose();
+        level.StartCookingBase();
+        Engine.Run(5.1f);
+        level.StartCookingBase();
+        level.LidOpenClose();
+        int cream = wrongCream ? order[1] % 3 + 1 : order[1];
+        foreach (int id in new[] { 0, cream, 4, order[3] - 4, order[4] }) Drag(level, items[id], level.Plate[0]);
+        Drag(level, level.Plate[0], level.characters[seat]);
+    }
+
+    /// <summary>Waits for a customer showing an order and gives the seat, the first seat first.</summary>
+    static int Waiting(CakeLevel level)
+    {
+        Until(() => level.charPopup[0].activeSelf || level.charPopup[1].activeSelf, 10);
+        return level.charPopup[0].activeSelf ? 0 : 1;
+    }
+
+    [Fact]
+    public void CustomersAreServedCakesAndCupsUntilTheTargetThenTheNextLevelOpens()
+    {
+        var level = Play(0);
+        Assert.Equal("350", level.TargetTxt.text);
+
+        for (int served = 0; served < 20 && !level.LevelComplete.activeSelf; served++)
+        {
+            int seat = Waiting(level);
+            Serve(level, seat);
+            Assert.False(level.charPopup[seat].activeSelf);
+            level.tableCoin[seat].GetComponent<CoinDragControl>().AnimCoin();
+            Engine.Run(2.1f);
+        }
+
+        Assert.True(level.LevelComplete.activeSelf);
+        Assert.Equal(350, level.target);
+        Assert.Equal(350, PlayerPrefs.GetInt("CoinCount"));
+        Assert.Equal("350", level.coinTxt.text);
+        Assert.Equal(new[] { "350", "1", "350" }, new[] { level.Score_Txt2.text, level.Level_Txt2.text, level.Coins_Txt2.text });
+        Assert.Equal("110000", PlayerPrefs.GetString("Cake"));
+        Engine.Run(0.4f);
+        Assert.True(level.targetMngr.btns[1].activeSelf);
+        Assert.False(level.targetMngr.locks[1].activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AWrongCakeIsRefusedAndTheBinClearsThePlate()
+    {
+        var level = Play(0);
+        var audio = GameObject.FindGameObjectWithTag("Player").GetComponent<AudioManager>();
+        Until(() => level.charPopup[0].activeSelf, 10); // the guide's first customer orders a cake
+
+        Serve(level, 0, wrongCream: true);
+        Engine.Run(0.4f);
+        Assert.True(level.charPopup[0].activeSelf);
+        Assert.False(level.tableCoin[0].activeSelf);
+        Assert.True(level.Topping1[4].activeSelf);
+        Assert.True(level.hand.activeSelf); // the hand leads to the bin
+
+        Drag(level, level.Plate[0], level.Dustbin);
+        Assert.All(level.Topping1, layer => Assert.False(layer.activeSelf));
+        Assert.Contains(audio.clips[1], audio.specialSrc1.played);
+
+        Serve(level, 0);
+        Assert.True(level.tableCoin[0].activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ACustomerWhoseTimeRunsOutLeavesUnpaidAndANewOneComes()
+    {
+        var level = Play(0);
+        int seat = Waiting(level);
+
+        Engine.Run(80.5f);
+        Assert.False(level.charPopup[seat].activeSelf);
+        Assert.False(level.tableCoin[seat].activeSelf);
+        Assert.True(level.characters[seat].GetPosition().x < level.CharEndPos[seat].GetPosition().x); // walking off
+        Engine.Run(4);
+        Assert.True(level.charPopup[seat].activeSelf);
+        Assert.Equal(0, level.target);
+        Assert.Equal(0, PlayerPrefs.GetInt("CoinCount"));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
