@@ -545,12 +545,20 @@ public class PopCornLevel : MonoBehaviour
 
     /// <summary>
     /// Stops the popup's countdown tween first, so a served customer doesn't trigger a second
-    /// characterExit when the timer runs out.
+    /// characterExit when the timer runs out. The seat's served marks and ticks are cleared too, so
+    /// a customer who leaves unserved passes none of them on to the next one.
     /// </summary>
     private void characterExit(int n)
     {
         if (iTween.Count(popBar[n]) > 0) iTween.Stop(popBar[n]);
         charPopup[n].SetActive(false);
+        var design = n == 0 ? Design1 : Design2;
+        var ticks = n == 0 ? Tick1 : Tick2;
+        for (var i = 0; i < design.Length; i++)
+        {
+            design[i] = -1;
+            ticks[i].SetActive(false);
+        }
         ExtensionMethods.moveTo(characters[n], CharEndPos[n], CharStartPos[n], 2, gameObject, "reEnter", n);
     }
 

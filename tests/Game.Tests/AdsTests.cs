@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using WelbeVel.Ads.Api;
-using WelbeVel.LoadingScreen.Impl;
 using Xunit;
 
 /// <summary>
@@ -16,8 +14,6 @@ using Xunit;
 /// </summary>
 public class AdsTests
 {
-    const string InterstitialShown = "GoogleMobileAds: interstitial shown";
-
     public AdsTests()
     {
         Engine.Reset(); // xunit builds this class anew for each test
@@ -32,18 +28,16 @@ public class AdsTests
         return e;
     }
 
+    /// <summary>The loading screen's interstitial is tested with job 23 in WelbeVelTests.</summary>
     [Fact]
-    public void InterstitialShowsFromTheButtonAndAfterALoadingScreen()
+    public void ShowInterstitialAdShowsTheInterstitialAndTheNextIsRequested()
     {
         var ads = New<CG_MediationHandler>();
 
         New<ShowInterstitialAd>().ShowAd();
-        Assert.Single(Engine.Logs, InterstitialShown);
-        Assert.True(ads.interstitial.IsLoaded()); // the next one was requested when it closed
 
-        New<LoadingScreen>().ShowFakeLoadingScreen(1f, true);
-        Engine.Run(1.2f);
-        Assert.Equal(2, Engine.Logs.Count(l => l == InterstitialShown));
+        Assert.Single(Engine.Logs, "GoogleMobileAds: interstitial shown");
+        Assert.True(ads.interstitial.IsLoaded());
     }
 
     [Fact]
@@ -54,10 +48,10 @@ public class AdsTests
         int rewards = 0;
 
         videos.ShowRewardVideo(() => rewards++);
+        Assert.True(videos.IsRewardedVideoAvailable()); // requested again when the first one closed
         ads.rewardBasedVideo.Show(); // a later video shown by someone else pays nothing to this caller
 
         Assert.Equal(1, rewards);
-        Assert.True(videos.IsRewardedVideoAvailable()); // requested again when the first one closed
     }
 
     [Fact]

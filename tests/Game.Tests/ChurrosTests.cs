@@ -27,10 +27,11 @@ public class ChurrosTests
         }
         TestKit.Sound();
         int n = 0;
-        // Every object has its own place, so a drop hits only the one it is aimed at.
+        // Every object has its own place, so a drop hits only the one it is aimed at, on the canvas plane 100
+        // in front of the camera, where a drag puts what it moves.
         GameObject O(string name, bool active = true)
         {
-            var go = TestKit.Img(name, null, active, new Vector3(10 * n++, 0, 0));
+            var go = TestKit.Img(name, null, active, new Vector3(10 * n++, 0, 100));
             go.AddComponent<CanvasGroup>();
             return go;
         }
@@ -74,6 +75,7 @@ public class ChurrosTests
         c.FryLoadBar = O("FryerBar");
         c.fryinPart = O("Frying", false);
         c.foodPlate = O("PlateStack");
+        c.plateOnTray = O("TrayPlates");
         c.tableclothOntable = Os("TablePlace", 3);
         c.PlateOnTables = Os("PlateOnTable", 3);
         c.FoodOnPlate = Os("FoodOnPlate", 3);
@@ -140,16 +142,22 @@ public class ChurrosTests
     void MakeFood(int m)
     {
         var c = level;
+        void P(string w) => System.Console.WriteLine("DBG " + w + " filled=" + string.Join(",", c.IsMachineFilled) + " fry=" + string.Join(",", c.isfryPlateEnabled) + " onFryer=" + c.IsFoodOnFryer + " fryFood=" + c.fryFoodID + " plateT=" + string.Join(",", c.IsPlateOnTable) + " foodP=" + string.Join(",", c.IsFoodOnPlate) + " ex=" + string.Join("|", Engine.Exceptions.Select(e => e.Message)));
+        P("start");
         Drag(c.mixBowlBeginDrag, c.MixtureBowl, c.MixBowlOnDrag, c.EndDrag, c.machinetop[m]);
         Engine.Run(1.6f);
+        P("bowl");
         Drag(c.Plate2MachineBeginDrag, c.RunObjects[0], c.Plate2MachineOnDrag, c.Plate2MachineEndDrag, c.PlateOnMachines[m]);
         c.machinebtnClick(m);
         Engine.Run(1.1f);
         c.machinebtnClick(m);
+        P("machine");
         Drag(c.FryerBeginDrag, c.PlateOnMachines[m], c.FryerOnDrag, c.FryerEndDrag, c.fryer);
         Engine.Run(1.1f);
+        P("fry");
         Drag(c.Plate2TableBD, c.foodPlate, c.Plate2TableOD, c.Plate2TableED, c.tableclothOntable[0]);
         Drag(c.Fryer2ServeBD, c.fryer, c.Fryer2ServeOD, c.Fryer2ServeED, c.PlateOnTables[0]);
+        P("serve");
     }
 
     /// <summary>A bowl of one kind put in a sauce slot and a sauce of one kind poured into it.</summary>

@@ -1,0 +1,233 @@
+using System;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+/// <summary>
+/// Job 11: the popcorn level started from level select, customers served popcorn and fries, their
+/// coins toward the target, the level-complete panel and the next level; items not ready or not
+/// ordered, and a customer who waits too long.
+/// </summary>
+public class PopCornLevelTests
+{
+    /// <summary>An Image on the canvas plane, 100 units before the camera, where the pointer drags to.</summary>
+    static GameObject At(string name, float x = 0, float y = 0, GameObject parent = null)
+    {
+        var go = TestKit.Img(name, parent, true, new Vector3(x, y, 100));
+        go.AddComponent<CanvasRenderer>();
+        return go;
+    }
+
+    /// <summary>The level's scene (level 1 orders popcorn and fries), the level select that starts it, and the sound objects; Start has run.</summary>
+    static PopCornLevel Build(out TargetManager tm)
+    {
+        TestKit.Sound();
+        var lv = TestKit.Obj("PopCornLevel").AddComponent<PopCornLevel>();
+        tm = TestKit.Obj("LevelSelect").AddComponent<TargetManager>();
+        tm.levelMode = "PopCorn";
+        tm.lockP = TestKit.Obj("locks");
+        tm.btnP = TestKit.Obj("btns");
+        TestKit.Imgs("lock", 6, tm.lockP);
+        TestKit.Imgs("btn", 6, tm.btnP);
+        tm.InitLevel = new UnityEvent();
+        UnityEventTools.AddPersistentListener(tm.InitLevel, lv.PreSetGameFunctions);
+        lv.targetMngr = tm;
+
+        lv.TopPanel = TestKit.Obj("TopPanel");
+        lv.LevelPop = TestKit.Obj("LevelPop", null, false);
+        lv.LevelComplete = TestKit.Obj("LevelComplete", null, false);
+        lv.coinTxt = TestKit.Label("coinTxt", lv.TopPanel);
+        TestKit.Particle("coinReward", lv.coinTxt.gameObject);
+        lv.TargetTxt = TestKit.Label("TargetTxt");
+        lv.LvlTxt = TestKit.Label("LvlTxt");
+        lv.Score_Txt2 = TestKit.Label("Score");
+        lv.Level_Txt2 = TestKit.Label("Level");
+        lv.Coins_Txt2 = TestKit.Label("Coins");
+        lv.hand = At("hand");
+        lv.Loader = At("Loader", 0, 8);
+        lv.Bar = At("Bar", 0, 0, lv.Loader);
+
+        lv.Machine = At("Machine", -8, 0);
+        lv.spoon = At("spoon", -8, -4);
+        lv.popcorn = At("0-popcorn", -4, -4);
+        lv.plate = At("plate", 0, -4);
+        At("0-fries", 4, -8);
+        lv.fryer = At("1-fryer", 4, -4);
+        lv.fryer.AddComponent<CanvasGroup>();
+        lv.fryerCook = At("fryerCook", 0, 0, lv.fryer);
+        lv.fryerCook.SetActive(false);
+        lv.fry = At("1-fry", 8, -4);
+        TestKit.Particle("reward", lv.popcorn);
+        TestKit.Particle("reward", lv.fry);
+
+        lv.characters = new GameObject[2];
+        lv.CharStartPos = new GameObject[2];
+        lv.CharEndPos = new GameObject[2];
+        lv.CharEye = new EyeBlinkControl[2];
+        lv.charPopup = new GameObject[2];
+        lv.popBar = new GameObject[2];
+        lv.tableCoin = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            float side = i == 0 ? -1 : 1;
+            lv.CharStartPos[i] = At("start" + i, 20 * side, 5);
+            lv.CharEndPos[i] = At("end" + i, 6 * side, 5);
+            lv.characters[i] = At("char" + i, 20 * side, 5);
+            TestKit.Particle("reward", lv.characters[i]);
+            lv.CharEye[i] = At("eye" + i, 0, 0, lv.characters[i]).AddComponent<EyeBlinkControl>();
+            lv.CharEye[i].myPos = new GameObject[0];
+            lv.charPopup[i] = TestKit.Obj("popup" + i, null, false);
+            TestKit.Obj("popupBg", lv.charPopup[i]);
+            var toppings = TestKit.Obj("toppings", lv.charPopup[i], false);
+            TestKit.Imgs("topping", 2, toppings);
+            TestKit.Obj("T", toppings, false);
+            TestKit.Obj("T", toppings, false);
+            lv.popBar[i] = At("bar" + i, 0, 0, lv.charPopup[i]);
+
+            lv.tableCoin[i] = At("coin" + i, 6 * side, 2);
+            lv.tableCoin[i].AddComponent<CanvasGroup>();
+            var coin = lv.tableCoin[i].AddComponent<CoinDragControl>();
+            coin.endPos = lv.coinTxt.gameObject;
+            coin.coinTxt = lv.coinTxt;
+            coin.updateTarget = new UnityEvent();
+            UnityEventTools.AddPersistentListener(coin.updateTarget, lv.updateTarget);
+            lv.tableCoin[i].SetActive(false);
+        }
+        lv.popToppingSpr = TestKit.Sprs("topping", 6);
+        lv.fryerSpr = TestKit.Sprs("fryer", 2);
+        lv.popSpr = TestKit.Sprs("popcorn", 2);
+        lv.frySpr = TestKit.Sprs("fry", 2);
+        lv.spoonSpr = TestKit.Sprs("spoon", 2);
+        lv.charSpr = TestKit.Sprs("char", 4);
+
+        Engine.Frame();
+        return lv;
+    }
+
+    /// <summary>A drag as the player makes it: pick the item, move it onto the target, let go.</summary>
+    static void Drag(Action<GameObject> begin, Action on, Action end, GameObject item, GameObject target)
+    {
+        begin(item);
+        TestKit.PointAt(target);
+        on();
+        end();
+    }
+
+    /// <summary>The spoon scoops popcorn from the machine into the tub.</summary>
+    static void Scoop(PopCornLevel lv)
+    {
+        lv.beginDragTool(lv.spoon);
+        TestKit.PointAt(lv.Machine);
+        lv.onDragTool();
+        TestKit.PointAt(lv.popcorn);
+        lv.onDragTool();
+        lv.EndDragTool();
+    }
+
+    static void ServePopcorn(PopCornLevel lv, int seat)
+    {
+        Scoop(lv);
+        Drag(lv.beginDragItems, lv.onDragItems, lv.EndDragItems, lv.popcorn, lv.characters[seat]);
+    }
+
+    /// <summary>Raw fries into the fryer, a 5 s cook, the basket onto the fry box, the fries to the customer.</summary>
+    static void ServeFries(PopCornLevel lv, int seat)
+    {
+        Drag(lv.beginDragItems, lv.onDragFryItems, lv.EndDragFryItems, GameObject.Find("0-fries"), lv.fryer);
+        Engine.Run(5.1f);
+        Drag(lv.beginDragItems, lv.onDragFryItems, lv.EndDragFryItems, lv.fryer, lv.fry);
+        Drag(lv.beginDragItems, lv.onDragItems, lv.EndDragItems, lv.fry, lv.characters[seat]);
+    }
+
+    /// <summary>Runs frames until a customer's order shows (its seat) or the level is over (-1).</summary>
+    static int NextCustomer(PopCornLevel lv)
+    {
+        for (float end = Time.time + 20; Time.time < end && !lv.LevelComplete.activeSelf; Engine.Frame())
+        {
+            int k = Array.FindIndex(lv.charPopup, p => p.activeSelf);
+            if (k >= 0) return k;
+        }
+        return -1;
+    }
+
+    [Fact]
+    public void ServedOrdersEarnCoinsUntilTheLevelIsCompleteAndTheNextOpens()
+    {
+        Engine.Reset();
+        var lv = Build(out var tm);
+        tm.startLevel(0);
+        Assert.Equal("350", lv.TargetTxt.text);
+
+        for (int k; (k = NextCustomer(lv)) >= 0;)
+        {
+            ServePopcorn(lv, k);
+            ServeFries(lv, k);
+            lv.tableCoin[k].GetComponent<CoinDragControl>().AnimCoin();
+            Engine.Run(0.7f);
+        }
+        Engine.Run(0.4f);
+
+        Assert.True(lv.LevelComplete.activeSelf);
+        Assert.True(lv.target >= 350);
+        Assert.Equal(lv.target, PlayerPrefs.GetInt("CoinCount"));
+        Assert.Equal(lv.target.ToString(), lv.coinTxt.text);
+        Assert.Equal(lv.target.ToString(), lv.Coins_Txt2.text);
+        Assert.Equal("350", lv.Score_Txt2.text);
+        Assert.Equal("1", lv.Level_Txt2.text);
+        Assert.Equal("110000", PlayerPrefs.GetString("PopCorn"));
+        Assert.False(tm.locks[1].activeSelf);
+        Assert.True(tm.btns[1].activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ItemsNotReadyOrNotOrderedAreNotServed()
+    {
+        Engine.Reset();
+        var lv = Build(out var tm);
+        tm.startLevel(0);
+        int k = NextCustomer(lv);
+        var order = k == 0 ? lv.Order1 : lv.Order2;
+        var ticks = k == 0 ? lv.Tick1 : lv.Tick2;
+
+        // An empty tub does not leave its place, and the fryer gives no fries before a cook.
+        Drag(lv.beginDragItems, lv.onDragItems, lv.EndDragItems, lv.popcorn, lv.characters[k]);
+        Drag(lv.beginDragItems, lv.onDragFryItems, lv.EndDragFryItems, lv.fryer, lv.fry);
+        Assert.False(lv.isFry);
+        Assert.Equal(new[] { 0, 1 }, order);
+
+        // A second popcorn is not on the order: it stays in the tub and the customer keeps waiting.
+        ServePopcorn(lv, k);
+        ServePopcorn(lv, k);
+        Assert.Equal(new[] { 99, 1 }, order);
+        Assert.True(lv.isPop);
+        Assert.True(ticks[0].activeSelf);
+        Assert.False(ticks[1].activeSelf);
+        Assert.True(lv.charPopup[k].activeSelf);
+        Assert.False(lv.tableCoin[k].activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void CustomerWhoseTimerRunsOutLeavesWithoutCoinsAndTheNextComes()
+    {
+        Engine.Reset();
+        var lv = Build(out var tm);
+        tm.startLevel(0);
+        int k = NextCustomer(lv);
+        ServePopcorn(lv, k);
+
+        Engine.Run(60.1f);
+        Assert.False(lv.charPopup[k].activeSelf);
+        Assert.False(lv.tableCoin[k].activeSelf);
+
+        // The next customer starts clean: the popcorn handed to the one who left is not ticked.
+        Engine.Run(4.2f);
+        Assert.True(lv.charPopup[k].activeSelf);
+        Assert.Equal(new[] { 0, 1 }, k == 0 ? lv.Order1 : lv.Order2);
+        Assert.All(k == 0 ? lv.Tick1 : lv.Tick2, t => Assert.False(t.activeSelf));
+        Assert.Equal(0, lv.target);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
