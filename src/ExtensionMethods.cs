@@ -142,25 +142,19 @@ public static class ExtensionMethods
     /// <summary>
     /// With resize, the object is sized from the sprite's bounds at 100 per unit.
     /// </summary>
-    public static void SetSprite(this GameObject obj, Sprite spr, bool resize = true)
+    public static void SetSprite(this GameObject obj, Sprite spr, bool show = true)
     {
-        obj.SetSprite(spr, 100f, resize);
+        obj.SetSprite(spr, 100f, show);
     }
 
     /// <summary>
-    /// With resize, the object is sized from the sprite's bounds times ratio, as
-    /// CommonManager.SetSprite does; otherwise it keeps its size.
+    /// Sets the sprite, sized from its bounds times ratio as CommonManager.SetSprite does, and shows
+    /// or hides the object (a hidden one is shown later, e.g. when its cook starts).
     /// </summary>
-    public static void SetSprite(this GameObject obj, Sprite spr, float ratio, bool resize)
+    public static void SetSprite(this GameObject obj, Sprite spr, float ratio, bool show)
     {
-        if (resize)
-        {
-            CommonManager.SetSprite(obj, spr, ratio);
-        }
-        else
-        {
-            obj.GetComponent<Image>().sprite = spr;
-        }
+        CommonManager.SetSprite(obj, spr, ratio);
+        obj.SetActive(show);
     }
 
     public static void SetColor(this GameObject obj, Color color)

@@ -743,7 +743,7 @@ public class churios : MonoBehaviour
             ChockID = k;
             CketchupOvertop[k].SetActive(true);
             settingsMngr.PlayParticleSnd(1);
-            IsSauceFilled[CurDragID] = true;
+            IsSauceFilled[k] = true;
             SauceHit[k].transform.GetChild(0).gameObject.SetSprite(SuaceSpr[CurDragID]);
             SauceHit[k].transform.GetChild(0).gameObject.SetActive(true);
             Invoke("tempchoc", 2.5f);
@@ -755,7 +755,7 @@ public class churios : MonoBehaviour
             settingsMngr.PlayParticleSnd(1);
             // The slot is kept for the delayed tempMilk, for the same reason.
             MilkID = k;
-            IsSauceFilled[CurDragID] = true;
+            IsSauceFilled[k] = true;
             SauceHit[k].transform.GetChild(0).gameObject.SetSprite(SuaceSpr[CurDragID]);
             SauceHit[k].transform.GetChild(0).gameObject.SetActive(true);
             Invoke("tempMilk", 2.5f);

@@ -142,22 +142,16 @@ public class ChurrosTests
     void MakeFood(int m)
     {
         var c = level;
-        void P(string w) => System.Console.WriteLine("DBG " + w + " filled=" + string.Join(",", c.IsMachineFilled) + " fry=" + string.Join(",", c.isfryPlateEnabled) + " onFryer=" + c.IsFoodOnFryer + " fryFood=" + c.fryFoodID + " plateT=" + string.Join(",", c.IsPlateOnTable) + " foodP=" + string.Join(",", c.IsFoodOnPlate) + " ex=" + string.Join("|", Engine.Exceptions.Select(e => e.Message)));
-        P("start");
         Drag(c.mixBowlBeginDrag, c.MixtureBowl, c.MixBowlOnDrag, c.EndDrag, c.machinetop[m]);
         Engine.Run(1.6f);
-        P("bowl");
         Drag(c.Plate2MachineBeginDrag, c.RunObjects[0], c.Plate2MachineOnDrag, c.Plate2MachineEndDrag, c.PlateOnMachines[m]);
         c.machinebtnClick(m);
         Engine.Run(1.1f);
         c.machinebtnClick(m);
-        P("machine");
         Drag(c.FryerBeginDrag, c.PlateOnMachines[m], c.FryerOnDrag, c.FryerEndDrag, c.fryer);
         Engine.Run(1.1f);
-        P("fry");
         Drag(c.Plate2TableBD, c.foodPlate, c.Plate2TableOD, c.Plate2TableED, c.tableclothOntable[0]);
         Drag(c.Fryer2ServeBD, c.fryer, c.Fryer2ServeOD, c.Fryer2ServeED, c.PlateOnTables[0]);
-        P("serve");
     }
 
     /// <summary>A bowl of one kind put in a sauce slot and a sauce of one kind poured into it.</summary>

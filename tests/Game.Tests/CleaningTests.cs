@@ -209,6 +209,24 @@ public class CleaningTests
         return c;
     }
 
+    static void Brush(CleanControl c)
+    {
+        var brush = c.cleanObjs[0];
+        c.BeginDrag(brush);
+        Scrub(c.onDrag, c.dust, () => !brush.activeSelf);
+        c.EndDrag();
+    }
+
+    /// <summary>The tube dropped on the head, and the time its paste animation takes.</summary>
+    static void Shampoo(CleanControl c)
+    {
+        c.BeginDragShamp(c.cleanObjs[1]);
+        TestKit.PointAt(c.shamppastParent);
+        c.onDragShamp();
+        c.EndDragShamp();
+        Engine.Run(8f);
+    }
+
     [Fact]
     public void CleaningSceneRunsEachToolStepUntilItsBarIsFull()
     {
@@ -220,18 +238,14 @@ public class CleaningTests
         Assert.True(brush.activeSelf);
         Assert.False(tube.activeSelf);
 
-        c.BeginDrag(brush);
-        Scrub(c.onDrag, c.dust, () => !brush.activeSelf);
-        c.EndDrag();
+        Brush(c);
+        Assert.False(brush.activeSelf);
         Assert.True(c.dust[0].getAlpha() <= 0);
         Assert.True(tube.activeSelf);
         Assert.Equal(0.01f, c.bar.transform.localScale.x);
 
-        c.BeginDragShamp(tube);
-        TestKit.PointAt(c.shamppastParent);
-        c.onDragShamp();
-        c.EndDragShamp();
-        Engine.Run(8f);
+        Shampoo(c);
+        Assert.False(tube.activeSelf);
         Assert.All(c.shampPastes, s => Assert.Equal(Vector3.one, s.transform.localScale));
         Assert.True(Draggable(c.shampPastes[0]));
 
@@ -242,6 +256,22 @@ public class CleaningTests
         c.startCleaningProcess(); // played again from the first step
         Assert.True(brush.activeSelf);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FingerOverSeveralPastesEndsTheStepOnce()
+    {
+        var c = Scene(0, "01");
+        int done = 0;
+        c.OnComplete.AddListener(() => done++);
+        foreach (var s in c.shampPastes) s.SetPosition(c.shamppastParent);
+        Brush(c);
+        Shampoo(c);
+
+        for (int i = 0; i < 110; i++) c.onDragFinger(); // still rubbing a moment after the bar fills
+
+        Assert.Equal(1, done);
+        Assert.False(c.cleanObjs[1].activeSelf);
     }
 
     [Fact]
@@ -271,7 +301,7 @@ public class CleaningTests
     }
 
     /// <summary>A single tool, object "0" holding CleanToolControl, and a shampoo tube "1"; Start has run.</summary>
-    static CleanToolControl Brush(out Parts p, out GameObject tube)
+    static CleanToolControl ToolScene(out Parts p, out GameObject tube)
     {
         p = new Parts();
         var t = Tool("0", 0, -8).AddComponent<CleanToolControl>();
@@ -292,7 +322,7 @@ public class CleaningTests
     [Fact]
     public void ToolFiresOnCompleteWhenItsBarFills()
     {
-        var t = Brush(out var p, out _);
+        var t = ToolScene(out var p, out _);
         int done = 0;
         t.OnComplete.AddListener(() => done++);
         var start = t.transform.position;
@@ -313,7 +343,7 @@ public class CleaningTests
     [Fact]
     public void ShampooDroppedAwayGoesBackAndOnTheHeadEndsWithThePasteAnimation()
     {
-        var t = Brush(out var p, out var tube);
+        var t = ToolScene(out var p, out var tube);
         int done = 0;
         t.OnComplete.AddListener(() => done++);
         var start = tube.transform.position;

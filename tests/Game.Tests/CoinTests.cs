@@ -26,7 +26,7 @@ public class CoinTests
         PlayerPrefs.SetInt("CoinCount", 120);
         CommonManager.curTargetLevel = 2;
         var coinObj = TestKit.Img("Coin", pos: new Vector3(1, 1, 0));
-        coinObj.AddComponent<CanvasGroup>();
+        var drag = coinObj.AddComponent<CanvasGroup>();
         var coin = coinObj.AddComponent<CoinDragControl>();
         coin.endPos = TestKit.Img("Counter", pos: new Vector3(9, 5, 0));
         coin.coinTxt = TestKit.Label("CoinText");
@@ -38,12 +38,14 @@ public class CoinTests
         Engine.Run(0.3f);
         Assert.InRange(coinObj.transform.position.x, 1.5f, 8.5f);
         Assert.Equal(0, fired);
+        Assert.False(drag.blocksRaycasts);
         Engine.Run(0.4f);
         Assert.Equal(220, PlayerPrefs.GetInt("CoinCount"));
         Assert.Equal("220", coin.coinTxt.text);
         Assert.Equal(1, fired);
         Assert.False(coinObj.activeSelf);
         Assert.Equal(new Vector3(1, 1, 0), coinObj.transform.position);
+        Assert.True(drag.blocksRaycasts);
         Assert.Empty(Engine.Exceptions);
     }
 

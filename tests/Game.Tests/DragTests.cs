@@ -66,6 +66,7 @@ public class DragTests
         var audio = GameObject.FindGameObjectWithTag("Player").GetComponent<AudioManager>();
         Assert.Equal(new[] { "DragObjects-0-0", "DragObjects-0-1", "DragObjects-1-2" }, Array.ConvertAll(m.DragObjects, o => o.name));
         Assert.All(m.DragEndObjects, o => Assert.False(o.activeSelf));
+        Assert.All(m.DragObjects, o => Assert.True(o.GetComponent<CanvasGroup>().blocksRaycasts));
         Assert.True(m.HandArrow.activeSelf);
 
         Drop(m, m.DragObjects[1], m.DragHit[1]);
