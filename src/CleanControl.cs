@@ -154,7 +154,7 @@ public class CleanControl : MonoBehaviour
 
         for (int i = 0; i < shampPastes.Length; i++)
         {
-            if (shampPastes[i].getAlpha() > 0)
+            if (rub[curID] && shampPastes[i].getAlpha() > 0)
             {
                 dist = runObj.getDistance(shampPastes[i]);
                 // The finger uses a 1-unit radius, tighter than the tool's 1.5.

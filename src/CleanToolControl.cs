@@ -86,7 +86,7 @@ public class CleanToolControl : MonoBehaviour
     {
         curObj.getMousePosition();
         // Dust is only cleared for cleanId 0 dragged by an object named "0".
-        if(cleanId == 0 && curID == 0)
+        if(cleanId == 0 && curID == 0 && curStep == 0)
         {
             for (int i = 0; i < dust.Length; i++)
             {
@@ -114,7 +114,7 @@ public class CleanToolControl : MonoBehaviour
         runObj.getMousePosition();
         for (int i = 0; i < shampPastes.Length; i++)
         {
-            if (shampPastes[i].getAlpha() > 0)
+            if (curStep == 0 && shampPastes[i].getAlpha() > 0)
             {
                 dist = runObj.getDistance(shampPastes[i]);
                 if (dist < 1f)

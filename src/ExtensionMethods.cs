@@ -264,6 +264,7 @@ public static class ExtensionMethods
     /// </summary>
     public static void popUp(this GameObject obj, float from = 0f, float to = 1f, float time = 0.5f, bool loop = false, bool pingPong = false)
     {
+        obj.SetActive(true);
         obj.SetScale(from);
         iTween.LoopType loopType = loop ? iTween.LoopType.loop : pingPong ? iTween.LoopType.pingPong : iTween.LoopType.none;
         iTween.ScaleTo(obj, iTween.Hash("scale", new Vector3(to, to, to), "time", time, "looptype", loopType));

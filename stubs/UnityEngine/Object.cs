@@ -117,9 +117,10 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        /// <summary>Calls the named method on every script of this object; an argument is dropped for a method that takes none.</summary>
+        /// <summary>Calls the named method on every script of this active object; an argument is dropped for a method that takes none.</summary>
         public void SendMessage(string methodName, object value = null)
         {
+            if (!activeInHierarchy) return;
             bool found = false;
             foreach (var c in components.ToArray())
             {

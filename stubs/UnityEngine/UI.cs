@@ -4,6 +4,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(CanvasRenderer))]
     public abstract class Graphic : Behaviour
     {
         public Color color = Color.white;

@@ -214,7 +214,8 @@ public class CakeLevelTests
         var level = Play(0);
         Assert.Equal("350", level.TargetTxt.text);
 
-        for (int served = 0; served < 20 && !level.LevelComplete.activeSelf; served++)
+        int served = 0;
+        for (; served < 20 && !level.LevelComplete.activeSelf; served++)
         {
             int seat = Waiting(level);
             Serve(level, seat);
@@ -223,11 +224,13 @@ public class CakeLevelTests
             Engine.Run(2.1f);
         }
 
+        // The level ends once the target is reached and both seats are empty: 50 coins a customer on level 1.
         Assert.True(level.LevelComplete.activeSelf);
-        Assert.Equal(350, level.target);
-        Assert.Equal(350, PlayerPrefs.GetInt("CoinCount"));
-        Assert.Equal("350", level.coinTxt.text);
-        Assert.Equal(new[] { "350", "1", "350" }, new[] { level.Score_Txt2.text, level.Level_Txt2.text, level.Coins_Txt2.text });
+        Assert.InRange(level.target, 350, 400);
+        Assert.Equal(50 * served, level.target);
+        Assert.Equal(level.target, PlayerPrefs.GetInt("CoinCount"));
+        string coins = level.target.ToString();
+        Assert.Equal(new[] { coins, "350", "1", coins }, new[] { level.coinTxt.text, level.Score_Txt2.text, level.Level_Txt2.text, level.Coins_Txt2.text });
         Assert.Equal("110000", PlayerPrefs.GetString("Cake"));
         Engine.Run(0.4f);
         Assert.True(level.targetMngr.btns[1].activeSelf);

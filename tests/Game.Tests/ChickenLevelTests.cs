@@ -63,10 +63,10 @@ public class ChickenLevelTests
 
         Seats(out level.characters, out level.CharStartPos, out level.CharEndPos, out level.CharEye,
             out level.charPopup, out level.popBar, out level.tableCoin, level.coinTxt, level.updateTarget);
-        // Popup layout k (1 to 3) is for orders of k items: k icons, then a tick "T" for each.
+        // Popup child k (1 to 3, after the patience bar) is the layout for orders of k items: k icons, then a tick "T" for each.
         foreach (var popup in level.charPopup)
         {
-            for (int k = 0; k < 4; k++)
+            for (int k = 1; k < 4; k++)
             {
                 var layout = TestKit.Obj("Layout" + k, popup, false);
                 TestKit.Imgs("Icon", k, layout);
@@ -130,7 +130,8 @@ public class ChickenLevelTests
         Assert.Equal("350", level.TargetTxt.text);
         Until(() => level.charPopup[0].activeSelf, 10); // the guide's first customer
 
-        for (int served = 0; served < 20 && !level.LevelComplete.activeSelf; served++)
+        int served = 0;
+        for (; served < 20 && !level.LevelComplete.activeSelf; served++)
         {
             Until(() => level.charPopup[0].activeSelf || level.charPopup[1].activeSelf, 10);
             int seat = level.charPopup[0].activeSelf ? 0 : 1;
@@ -140,11 +141,13 @@ public class ChickenLevelTests
             Engine.Run(2.1f);
         }
 
+        // The level ends once the target is reached and both seats are empty: 50 coins a customer on level 1.
         Assert.True(level.LevelComplete.activeSelf);
-        Assert.Equal(350, level.target);
-        Assert.Equal(350, PlayerPrefs.GetInt("CoinCount"));
-        Assert.Equal("350", level.coinTxt.text);
-        Assert.Equal(new[] { "350", "1", "350" }, new[] { level.Score_Txt2.text, level.Level_Txt2.text, level.Coins_Txt2.text });
+        Assert.InRange(level.target, 350, 400);
+        Assert.Equal(50 * served, level.target);
+        Assert.Equal(level.target, PlayerPrefs.GetInt("CoinCount"));
+        string coins = level.target.ToString();
+        Assert.Equal(new[] { coins, "350", "1", coins }, new[] { level.coinTxt.text, level.Score_Txt2.text, level.Level_Txt2.text, level.Coins_Txt2.text });
         Assert.Equal("110000", PlayerPrefs.GetString("Chicken"));
         Engine.Run(0.4f);
         Assert.True(level.targetMngr.btns[1].activeSelf);

@@ -154,12 +154,12 @@ public class ChurrosTests
         Drag(c.Fryer2ServeBD, c.fryer, c.Fryer2ServeOD, c.Fryer2ServeED, c.PlateOnTables[0]);
     }
 
-    /// <summary>A bowl of one kind put in a sauce slot and a sauce of one kind poured into it.</summary>
-    void MakeSauce(int bowl, int sauce, int slot = 0)
+    /// <summary>A bowl of one kind put in sauce slot 0 and a sauce of one kind poured into it.</summary>
+    void MakeSauce(int bowl, int sauce)
     {
         var c = level;
-        Drag(c.SauceBowlBG, c.EmptyBowls[bowl], c.SauceBowlOD, c.SauceBowlED, c.SauceHit[slot]);
-        Drag(c.SauceBeginDrag, c.ketchups[sauce], c.SauceOnDrag, c.SauceEndDrag, c.SauceHit[slot]);
+        Drag(c.SauceBowlBG, c.EmptyBowls[bowl], c.SauceBowlOD, c.SauceBowlED, c.SauceHit[0]);
+        Drag(c.SauceBeginDrag, c.ketchups[sauce], c.SauceOnDrag, c.SauceEndDrag, c.SauceHit[0]);
         Engine.Run(2.6f);
     }
 

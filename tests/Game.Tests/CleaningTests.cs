@@ -313,6 +313,7 @@ public class CleaningTests
         t.animShamp = p.anim;
         t.shampPastes = p.pastes;
         t.cleanParticle = TestKit.Particle("bubbles");
+        t.runObj = At("finger", 0, -10);
         t.OnComplete = new UnityEvent();
         tube = Tool("1", 2, -8);
         Engine.Frame();
@@ -330,6 +331,7 @@ public class CleaningTests
         t.BeginDrag();
         Assert.True(p.loader.activeSelf);
         Scrub(t.onDrag, p.dust, () => done > 0);
+        for (int i = 0; i < 10; i++) t.onDrag(); // still rubbing a moment after the bar fills
         t.EndDrag();
 
         Assert.Equal(1, done);
@@ -338,6 +340,22 @@ public class CleaningTests
         Assert.Equal(0f, t.GetComponent<CanvasGroup>().alpha);
         Assert.False(p.loader.activeSelf);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FingerOverSeveralPastesFiresOnCompleteOnce()
+    {
+        var t = ToolScene(out var p, out _);
+        int done = 0;
+        t.OnComplete.AddListener(() => done++);
+        foreach (var s in p.pastes) s.SetPosition(p.head);
+        TestKit.PointAt(p.head);
+
+        t.BeginDrag();
+        for (int i = 0; i < 110; i++) t.onDragFinger(); // still rubbing a moment after the bar fills
+        t.EndDrag();
+
+        Assert.Equal(1, done);
     }
 
     [Fact]

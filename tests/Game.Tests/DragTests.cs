@@ -24,10 +24,11 @@ public class DragTests
         return go;
     }
 
-    static GameObject[] Os(string prefix, float y, int n, bool active = true, float x0 = 0)
+    /// <summary>n images in a row, 5 apart, at height y.</summary>
+    static GameObject[] Os(string prefix, float y, int n, bool active = true)
     {
         var list = new GameObject[n];
-        for (int i = 0; i < n; i++) list[i] = O(prefix + i, x0 + 5 * i, y, active);
+        for (int i = 0; i < n; i++) list[i] = O(prefix + i, 5 * i, y, active);
         return list;
     }
 

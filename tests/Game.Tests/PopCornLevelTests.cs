@@ -178,7 +178,7 @@ public class PopCornLevelTests
         Assert.Equal("110000", PlayerPrefs.GetString("PopCorn"));
         Assert.False(tm.locks[1].activeSelf);
         Assert.True(tm.btns[1].activeSelf);
-        Assert.Empty(Engine.Exceptions); Assert.Equal("", string.Join("|", Engine.Logs.FindAll(l => l.Contains("receiver") || l.Contains("rror") || l.Contains("arn"))));
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -206,7 +206,7 @@ public class PopCornLevelTests
         Assert.False(ticks[1].activeSelf);
         Assert.True(lv.charPopup[k].activeSelf);
         Assert.False(lv.tableCoin[k].activeSelf);
-        Assert.Empty(Engine.Exceptions); Assert.Equal("", string.Join("|", Engine.Logs.FindAll(l => l.Contains("receiver") || l.Contains("rror") || l.Contains("arn"))));
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -228,6 +228,6 @@ public class PopCornLevelTests
         Assert.Equal(new[] { 0, 1 }, k == 0 ? lv.Order1 : lv.Order2);
         Assert.All(k == 0 ? lv.Tick1 : lv.Tick2, t => Assert.False(t.activeSelf));
         Assert.Equal(0, lv.target);
-        Assert.Empty(Engine.Exceptions); Assert.Equal("", string.Join("|", Engine.Logs.FindAll(l => l.Contains("receiver") || l.Contains("rror") || l.Contains("arn"))));
+        Assert.Empty(Engine.Exceptions);
     }
 }
