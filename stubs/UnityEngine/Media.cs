@@ -43,6 +43,7 @@ namespace UnityEngine
     public class ParticleSystemRenderer : Renderer { }
 
     /// <summary>A particle system counts what it emits; it plays until stopped.</summary>
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
@@ -65,11 +66,7 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
 
-        public void Play()
-        {
-            isPlaying = true;
-            if (gameObject.GetComponent<Renderer>() == null) gameObject.AddComponent<ParticleSystemRenderer>();
-        }
+        public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
         public void Emit(int count) => emitted += count;
     }

@@ -165,12 +165,12 @@ public class CleaningTests
 
     //------------------------- CleanControl and CleanToolControl -------------------------
 
-    /// <summary>What both cleaning scripts work on: dust patches, the head with six shampoo pastes, and the parts
-    /// every cleaning scene shows.</summary>
+    /// <summary>What both cleaning scripts work on: dust patches, the head with six shampoo pastes and the finger
+    /// that wipes them, and the parts every cleaning scene shows.</summary>
     class Parts
     {
         public GameObject hand = At("hand", 0, 0), loader = TestKit.Obj("loader", null, false), bar = TestKit.Obj("bar");
-        public GameObject head = At("head", 5, 4), anim = At("animShamp", 0, 4, false);
+        public GameObject head = At("head", 5, 4), anim = At("animShamp", 0, 4, false), finger = At("finger", 0, -10);
         public GameObject[] dust = Row("dust", 4, 0, 3), pastes = Row("paste", 6, 4, 2);
 
         public Parts()
@@ -199,7 +199,7 @@ public class CleaningTests
         c.shamppastParent = p.head;
         c.animShamp = p.anim;
         c.shampPastes = p.pastes;
-        c.runObj = At("finger", 0, -10);
+        c.runObj = p.finger;
         c.rewP = TestKit.Particle("reveal");
         c.cleanObjs = new[] { Tool("0", 0, -8, false), Tool("1", 2, -8, false) };
         c.cleanParticles = new[] { TestKit.Particle("bubbles"), null };
@@ -313,7 +313,7 @@ public class CleaningTests
         t.animShamp = p.anim;
         t.shampPastes = p.pastes;
         t.cleanParticle = TestKit.Particle("bubbles");
-        t.runObj = At("finger", 0, -10);
+        t.runObj = p.finger;
         t.OnComplete = new UnityEvent();
         tube = Tool("1", 2, -8);
         Engine.Frame();

@@ -44,7 +44,7 @@ public class DressupTests
     /// pages ("21"): hair 0, 1 | 2 and dress 3, 4 | 5; prop 1 is locked behind a video and prop 4 is
     /// click-only. The ad objects persist from earlier scenes; Start has run.
     /// </summary>
-    static DressupManager Level(out GameObject[] slots, out VideoAdsManager videos)
+    static DressupManager Level(out GameObject[] slots, out VideoAdsManager videos, bool carryLook = false)
     {
         TestKit.Sound();
         TestKit.Obj("Mediation").AddComponent<CG_MediationHandler>();
@@ -80,6 +80,8 @@ public class DressupTests
         d.popups = new[] { TestKit.Obj("askVideo", null, false), TestKit.Obj("noVideo", null, false) };
         d.doneBtn = TestKit.Obj("done", null, false);
         d.OnComplete = new UnityEvent();
+        d.isSpriteSetMode = d.isSpriteGetMode = carryLook;
+        d.modelPartImgs = d.modelParts.Select(p => p.GetComponent<Image>()).ToArray();
 
         d.videoAdObj = TestKit.Obj("VideoAds");
         videos = d.videoAdObj.AddComponent<VideoAdsManager>();
@@ -113,7 +115,9 @@ public class DressupTests
         int finished = 0;
         d.OnComplete.AddListener(() => finished++);
 
-        d.ShowPanel2Group(0);
+        d.ShowPanel2Group(1);
+        Assert.False(d.panel2G1.activeSelf);
+        Assert.True(d.panel2G2.activeSelf);
         d.ShowPanel3Props(0);
         Assert.True(d.panel3.activeSelf);
         Assert.Equal(new[] { "0", "1" }, slots.Take(2).Select(s => s.name));
@@ -218,5 +222,21 @@ public class DressupTests
         Dress(d, slots[0], dress.transform.position); // the same part again
         Assert.True(dress.activeSelf);
         Assert.False(d.doneBtn.activeSelf);
+    }
+
+    [Fact]
+    public void TheDressedLookCarriesToTheNextScene()
+    {
+        CommonManager.dress = new Sprite[8]; // a fresh start of the game
+        var d = Level(out var slots, out _, carryLook: true);
+        d.ShowPanel3Props(0);
+        Dress(d, slots[0], d.modelParts[0].transform.position);
+        var worn = Worn(d.modelParts[0]);
+
+        Engine.Reset(); // the next scene
+        var next = Level(out _, out _, carryLook: true);
+
+        Assert.Same(worn, next.modelPartImgs[0].sprite);
+        Assert.Null(next.modelPartImgs[1].sprite);
     }
 }

@@ -110,8 +110,7 @@ public class VisualsTests
     {
         Engine.Reset();
         var p = TestKit.Particle("Smoke");
-        // A particle system always comes with its renderer in a scene.
-        var renderer = p.gameObject.AddComponent<ParticleSystemRenderer>();
+        var renderer = p.GetComponent<ParticleSystemRenderer>();
         p.gameObject.AddComponent<SortingLayerOrder>();
         Engine.Frame();
         Assert.Equal("Particle", renderer.sortingLayerName);
