@@ -122,7 +122,6 @@ public class CakeLevelTests
         level.MachineBaseCooked = new[] { level.TableDragItems[0], level.TableDragItems[4] };
         level.MachineBaseFresh = TestKit.Imgs("Bun", 2, level.Lid, false);
         foreach (var go in level.MachineBaseCooked) { go.transform.position = At(40, 0); go.SetActive(false); }
-        foreach (var go in level.MachineBaseFresh) go.AddComponent<CanvasRenderer>();
         level.Plate = new[] { level.TableDragItems[12] };
         level.Cups = new[] { level.TableDragItems[13], level.TableDragItems[14] };
         level.Plate[0].transform.position = At(0, 0);
