@@ -33,7 +33,7 @@ public class VideoAdsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// These handlers are private and reached only by name, so their names must not change.
+    /// These handlers are reached from Update and ShowRewardedAd through VideoAdHandler.
     /// </summary>
     void RewardedVideoAdResultComplete(string adTag)
     {

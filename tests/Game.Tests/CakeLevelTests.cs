@@ -1,114 +1,30 @@
-using UnityEditor.Events;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 using Xunit;
+using static LevelKit;
 
 /// <summary>
 /// Job 7: the cake level as its scene joins it. The level select starts it, customers walk in, cakes
 /// (two buns baked under the lid, then layered on the plate) and cups are made with the drag handlers
 /// and served, table coins pay toward the target, the level ends and the next level opens.
-/// Also the level parts the chicken level's tests share.
 /// </summary>
 public class CakeLevelTests
 {
-    /// <summary>A place on the canvas, which lies 100 in front of the camera as the dragged items do.</summary>
-    internal static Vector3 At(float x, float y) => new Vector3(x, y, 100);
-
-    /// <summary>An object the player can drag (it has the CanvasGroup that EnableDrag switches).</summary>
-    internal static GameObject Item(string name, GameObject parent, Vector3 pos, bool active = true)
-    {
-        var go = TestKit.Img(name, parent, active, pos);
-        go.AddComponent<CanvasGroup>();
-        return go;
-    }
-
-    /// <summary>Gives the object the reward particle that PlayRewardParticle plays.</summary>
-    internal static GameObject Fx(GameObject go)
-    {
-        TestKit.Particle("Reward", go);
-        return go;
-    }
-
-    internal static void Drag(System.Action<GameObject> begin, System.Action move, System.Action end, GameObject item, GameObject target)
-    {
-        begin(item);
-        TestKit.PointAt(target);
-        move();
-        end();
-    }
-
-    /// <summary>Runs frames until done holds, at most the given seconds.</summary>
-    internal static void Until(System.Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.02f) Engine.Frame();
-        Assert.True(done());
-    }
-
-    /// <summary>The level-select popup: six locks and buttons; a level button starts the level.</summary>
-    internal static TargetManager LevelSelect(string mode, UnityAction init)
-    {
-        var popup = TestKit.Obj("LevelPop");
-        var select = popup.AddComponent<TargetManager>();
-        select.levelMode = mode;
-        select.lockP = TestKit.Obj("Locks", popup);
-        select.btnP = TestKit.Obj("Buttons", popup);
-        TestKit.Imgs("Lock", 6, select.lockP);
-        TestKit.Imgs("Level", 6, select.btnP);
-        UnityEventTools.AddPersistentListener(select.InitLevel, init);
-        return select;
-    }
-
-    /// <summary>A customer's table coin, hidden until the customer pays; a tap flies it to the counter.</summary>
-    internal static GameObject Coin(int seat, Text counter, UnityAction paid)
-    {
-        var coin = Item("Coin" + seat, null, At(10 * seat, 10), false);
-        var control = coin.AddComponent<CoinDragControl>();
-        control.endPos = counter.gameObject;
-        control.coinTxt = counter;
-        UnityEventTools.AddPersistentListener(control.updateTarget, paid);
-        return coin;
-    }
-
-    /// <summary>The two seats: customers walking from off-screen to their places, with eyes, order popup, patience bar and coin.</summary>
-    internal static void Seats(out GameObject[] characters, out GameObject[] starts, out GameObject[] ends,
-        out EyeBlinkControl[] eyes, out GameObject[] popups, out GameObject[] bars, out GameObject[] coins, Text counter, UnityAction paid)
-    {
-        characters = new GameObject[2]; starts = new GameObject[2]; ends = new GameObject[2];
-        eyes = new EyeBlinkControl[2]; popups = new GameObject[2]; bars = new GameObject[2]; coins = new GameObject[2];
-        for (int n = 0; n < 2; n++)
-        {
-            starts[n] = TestKit.Img("Door" + n, pos: At(-50, 30));
-            ends[n] = TestKit.Img("Seat" + n, pos: At(20 * n, 30));
-            characters[n] = Fx(TestKit.Img("Customer" + n, pos: starts[n].transform.position));
-            eyes[n] = TestKit.Img("Eyes", characters[n]).AddComponent<EyeBlinkControl>();
-            popups[n] = TestKit.Obj("Order", characters[n], false);
-            bars[n] = TestKit.Obj("Patience", popups[n]);
-            coins[n] = Coin(n, counter, paid);
-        }
-    }
-
     /// <summary>The cake scene: the level, its table, oven and seats, and the level select that starts it.</summary>
     static CakeLevel Build()
     {
         Random.InitState(7);
         TestKit.Sound();
         var level = TestKit.Obj("CakeLevel").AddComponent<CakeLevel>();
+        Shop(level, "Cake", level.PreSetGameFunctions, level.updateTarget);
         var table = TestKit.Obj("Table");
-        level.TopPanel = TestKit.Obj("TopPanel");
-        level.coinTxt = TestKit.Label("Coins", level.TopPanel);
-        Fx(level.coinTxt.gameObject);
-        level.TargetTxt = TestKit.Label("Target", level.TopPanel);
-        level.LvlTxt = TestKit.Label("Level", level.TopPanel);
         level.Loader = TestKit.Obj("Loader", active: false);
         level.Bar = TestKit.Obj("Bar", level.Loader);
-        level.hand = TestKit.Obj("Hand", active: false);
         level.arrow1 = TestKit.Obj("LidArrow");
         level.arrow2 = TestKit.Obj("MachineArrow");
         level.outerParent = TestKit.Obj("DragLayer");
         level.MachineBtn = Item("MachineButton", table, At(40, -10));
         level.Lid = Item("Lid", table, At(40, 0));
-        level.Dustbin = TestKit.Img("Dustbin", table, pos: At(60, 0));
+        level.Dustbin = At("Dustbin", 60, 0, table);
         level.lidSpr = TestKit.Sprs("Lid", 2);
         level.charSpr = TestKit.Sprs("Customer", 4);
         level.ToppingSpr = level.popToppingSpr = TestKit.Sprs("Topping", 19);
@@ -134,8 +50,6 @@ public class CakeLevelTests
         foreach (var go in level.cupTopping1) Fx(go);
         foreach (var go in level.cupTopping2) Fx(go);
 
-        Seats(out level.characters, out level.CharStartPos, out level.CharEndPos, out level.CharEye,
-            out level.charPopup, out level.popBar, out level.tableCoin, level.coinTxt, level.updateTarget);
         level.platePop = new GameObject[2];
         level.cupPop = new GameObject[2];
         for (int n = 0; n < 2; n++)
@@ -148,13 +62,6 @@ public class CakeLevelTests
         level.curCharPopup = (GameObject[])level.platePop.Clone();
         level.popup1Topping = new GameObject[5];
         level.popup2Topping = new GameObject[5];
-
-        level.LevelComplete = TestKit.Obj("LevelComplete", active: false);
-        level.Score_Txt2 = TestKit.Label("Score", level.LevelComplete);
-        level.Level_Txt2 = TestKit.Label("Level", level.LevelComplete);
-        level.Coins_Txt2 = TestKit.Label("Coins", level.LevelComplete);
-        level.targetMngr = LevelSelect("Cake", level.PreSetGameFunctions);
-        level.LevelPop = level.targetMngr.gameObject;
         return level;
     }
 
@@ -169,7 +76,7 @@ public class CakeLevelTests
     }
 
     static void Drag(CakeLevel level, GameObject item, GameObject target) =>
-        Drag(level.beginItemsDrag, level.onDragItems, level.EndDragItems, item, target);
+        LevelKit.Drag(level.beginItemsDrag, level.onDragItems, level.EndDragItems, item, target);
 
     /// <summary>
     /// Makes and serves what the customer in the seat asked for. A cup order is the cup, 11, 16 or 17,

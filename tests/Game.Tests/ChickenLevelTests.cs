@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static CakeLevelTests;
+using static LevelKit;
 
 /// <summary>
 /// Job 8: the chicken level as its scene joins it. The level select starts it, customers walk in,
@@ -16,15 +16,10 @@ public class ChickenLevelTests
         Random.InitState(7);
         TestKit.Sound();
         var level = TestKit.Obj("ChickenLevel").AddComponent<ChickenLevel>();
+        Shop(level, "Chicken", level.PreSetGameFunctions, level.updateTarget);
         var table = TestKit.Obj("Table");
-        level.TopPanel = TestKit.Obj("TopPanel");
-        level.coinTxt = TestKit.Label("Coins", level.TopPanel);
-        Fx(level.coinTxt.gameObject);
-        level.TargetTxt = TestKit.Label("Target", level.TopPanel);
-        level.LvlTxt = TestKit.Label("Level", level.TopPanel);
-        level.hand = TestKit.Obj("Hand", active: false);
         level.OuterParent = TestKit.Obj("DragLayer");
-        level.Dustbin = TestKit.Img("Dustbin", table, pos: At(80, 0));
+        level.Dustbin = At("Dustbin", 80, 0, table);
         level.charSpr = TestKit.Sprs("Customer", 4);
         level.popToppingSpr = level.cookSprite = TestKit.Sprs("Food", 4);
         level.lockSprite = level.legCupSpr = level.cornCupSpr = TestKit.Sprs("State", 2);
@@ -41,7 +36,7 @@ public class ChickenLevelTests
         level.Bar = new GameObject[2];
         for (int g = 0; g < 2; g++)
         {
-            level.CookParent[g] = TestKit.Img("Grill" + g, table, pos: At(30 + 10 * g, 0));
+            level.CookParent[g] = At("Grill" + g, 30 + 10 * g, 0, table);
             TestKit.Img("Rack", level.CookParent[g]);
             TestKit.Img("Raw", level.CookParent[g]);
             Item("Cooked", level.CookParent[g], level.CookParent[g].GetPosition(), false);
@@ -61,8 +56,6 @@ public class ChickenLevelTests
         level.legCup = Fx(Item("Cup-2", table, At(60, 0)));
         level.cornCup = Fx(Item("Cup-3", table, At(70, 0)));
 
-        Seats(out level.characters, out level.CharStartPos, out level.CharEndPos, out level.CharEye,
-            out level.charPopup, out level.popBar, out level.tableCoin, level.coinTxt, level.updateTarget);
         // Popup child k (1 to 3, after the patience bar) is the layout for orders of k items: k icons, then a tick "T" for each.
         foreach (var popup in level.charPopup)
         {
@@ -73,13 +66,6 @@ public class ChickenLevelTests
                 for (int i = 0; i < k; i++) TestKit.Img("T", layout, false);
             }
         }
-
-        level.LevelComplete = TestKit.Obj("LevelComplete", active: false);
-        level.Score_Txt2 = TestKit.Label("Score", level.LevelComplete);
-        level.Level_Txt2 = TestKit.Label("Level", level.LevelComplete);
-        level.Coins_Txt2 = TestKit.Label("Coins", level.LevelComplete);
-        level.targetMngr = LevelSelect("Chicken", level.PreSetGameFunctions);
-        level.LevelPop = level.targetMngr.gameObject;
         return level;
     }
 

@@ -1,7 +1,7 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static LevelKit;
 using Random = UnityEngine.Random;
 
 /// <summary>
@@ -123,14 +123,6 @@ public class ChurrosTests
         Engine.Frame();
     }
 
-    static void Drag(Action<GameObject> begin, GameObject obj, Action move, Action end, GameObject target)
-    {
-        begin(obj);
-        TestKit.PointAt(target);
-        move();
-        end();
-    }
-
     /// <summary>Chooses a level on the panel and waits for the customer to walk in and show the order.</summary>
     void Open(int button)
     {
@@ -142,30 +134,30 @@ public class ChurrosTests
     void MakeFood(int m)
     {
         var c = level;
-        Drag(c.mixBowlBeginDrag, c.MixtureBowl, c.MixBowlOnDrag, c.EndDrag, c.machinetop[m]);
+        Drag(c.mixBowlBeginDrag, c.MixBowlOnDrag, c.EndDrag, c.MixtureBowl, c.machinetop[m]);
         Engine.Run(1.6f);
-        Drag(c.Plate2MachineBeginDrag, c.RunObjects[0], c.Plate2MachineOnDrag, c.Plate2MachineEndDrag, c.PlateOnMachines[m]);
+        Drag(c.Plate2MachineBeginDrag, c.Plate2MachineOnDrag, c.Plate2MachineEndDrag, c.RunObjects[0], c.PlateOnMachines[m]);
         c.machinebtnClick(m);
         Engine.Run(1.1f);
         c.machinebtnClick(m);
-        Drag(c.FryerBeginDrag, c.PlateOnMachines[m], c.FryerOnDrag, c.FryerEndDrag, c.fryer);
+        Drag(c.FryerBeginDrag, c.FryerOnDrag, c.FryerEndDrag, c.PlateOnMachines[m], c.fryer);
         Engine.Run(1.1f);
-        Drag(c.Plate2TableBD, c.foodPlate, c.Plate2TableOD, c.Plate2TableED, c.tableclothOntable[0]);
-        Drag(c.Fryer2ServeBD, c.fryer, c.Fryer2ServeOD, c.Fryer2ServeED, c.PlateOnTables[0]);
+        Drag(c.Plate2TableBD, c.Plate2TableOD, c.Plate2TableED, c.foodPlate, c.tableclothOntable[0]);
+        Drag(c.Fryer2ServeBD, c.Fryer2ServeOD, c.Fryer2ServeED, c.fryer, c.PlateOnTables[0]);
     }
 
     /// <summary>A bowl of one kind put in sauce slot 0 and a sauce of one kind poured into it.</summary>
     void MakeSauce(int bowl, int sauce)
     {
         var c = level;
-        Drag(c.SauceBowlBG, c.EmptyBowls[bowl], c.SauceBowlOD, c.SauceBowlED, c.SauceHit[0]);
-        Drag(c.SauceBeginDrag, c.ketchups[sauce], c.SauceOnDrag, c.SauceEndDrag, c.SauceHit[0]);
+        Drag(c.SauceBowlBG, c.SauceBowlOD, c.SauceBowlED, c.EmptyBowls[bowl], c.SauceHit[0]);
+        Drag(c.SauceBeginDrag, c.SauceOnDrag, c.SauceEndDrag, c.ketchups[sauce], c.SauceHit[0]);
         Engine.Run(2.6f);
     }
 
-    void ServeFood(GameObject to) => Drag(level.food2customerBD, level.PlateOnTables[0], level.food2customerOD, level.food2customerED, to);
+    void ServeFood(GameObject to) => Drag(level.food2customerBD, level.food2customerOD, level.food2customerED, level.PlateOnTables[0], to);
 
-    void ServeSauce(GameObject to) => Drag(level.FinalSauceBD, level.SauceHit[0], level.FinalSauceOD, level.FinalSauceED, to);
+    void ServeSauce(GameObject to) => Drag(level.FinalSauceBD, level.FinalSauceOD, level.FinalSauceED, level.SauceHit[0], to);
 
     [Fact]
     public void OrderMadeAndServedEarnsPointsCompletesTheLevelAndOpensTheNext()
@@ -222,7 +214,7 @@ public class ChurrosTests
         Open(0);
         Assert.False(level.MachineLocks[0].activeSelf);
         Assert.True(level.MachineLocks[1].activeSelf);
-        Drag(level.mixBowlBeginDrag, level.MixtureBowl, level.MixBowlOnDrag, level.EndDrag, level.machinetop[1]);
+        Drag(level.mixBowlBeginDrag, level.MixBowlOnDrag, level.EndDrag, level.MixtureBowl, level.machinetop[1]);
         Engine.Run(1.6f);
         Assert.True(level.MixtureBowl.activeSelf);
         Assert.False(level.IsMachineFilled[1]);
@@ -264,7 +256,7 @@ public class ChurrosTests
         Assert.True(c.IsFoodOnPlate[0]);
         Assert.True(c.IsSauceOnTable[0]);
 
-        Drag(c.food2customerBD, c.PlateOnTables[0], c.food2customerOD, c.food2customerED, c.dustbin);
+        Drag(c.food2customerBD, c.food2customerOD, c.food2customerED, c.PlateOnTables[0], c.dustbin);
         ServeSauce(c.dustbin);
         Assert.False(c.IsFoodOnPlate[0]);
         Assert.False(c.IsPlateOnTable[0]);
@@ -282,11 +274,11 @@ public class ChurrosTests
         Build();
         Open(0);
         var c = level;
-        Drag(c.SauceBowlBG, c.EmptyBowls[0], c.SauceBowlOD, c.SauceBowlED, c.SauceHit[1]);
+        Drag(c.SauceBowlBG, c.SauceBowlOD, c.SauceBowlED, c.EmptyBowls[0], c.SauceHit[1]);
         MakeSauce(0, 1);
         MakeSauce(0, 0);
         Assert.Equal(1, c.sauceID);
-        Drag(c.SauceBeginDrag, c.ketchups[1], c.SauceOnDrag, c.SauceEndDrag, c.SauceHit[1]);
+        Drag(c.SauceBeginDrag, c.SauceOnDrag, c.SauceEndDrag, c.ketchups[1], c.SauceHit[1]);
         Assert.Equal(1, c.sauceID2);
     }
 }

@@ -1,8 +1,6 @@
-using System;
-using UnityEditor.Events;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
+using static LevelKit;
 
 /// <summary>
 /// Job 9: the juice level started from level select, customers served with juices made in the jar,
@@ -11,14 +9,6 @@ using Xunit;
 /// </summary>
 public class JuiceLevelTests
 {
-    /// <summary>An Image on the canvas plane, 100 units before the camera, where the pointer drags to.</summary>
-    static GameObject At(string name, float x = 0, float y = 0, GameObject parent = null)
-    {
-        var go = TestKit.Img(name, parent, true, new Vector3(x, y, 100));
-        go.AddComponent<CanvasRenderer>();
-        return go;
-    }
-
     static GameObject[] Row(string name, int n, float y, GameObject parent = null, bool active = true)
     {
         var row = new GameObject[n];
@@ -35,27 +25,10 @@ public class JuiceLevelTests
     {
         TestKit.Sound();
         var lv = TestKit.Obj("JuiceLevel").AddComponent<JuiceLevel>();
-        tm = TestKit.Obj("LevelSelect").AddComponent<TargetManager>();
-        tm.levelMode = "Juice";
-        tm.lockP = TestKit.Obj("locks");
-        tm.btnP = TestKit.Obj("btns");
-        TestKit.Imgs("lock", 6, tm.lockP);
-        TestKit.Imgs("btn", 6, tm.btnP);
-        tm.InitLevel = new UnityEvent();
-        UnityEventTools.AddPersistentListener(tm.InitLevel, lv.PreSetGameFunctions);
-        lv.targetMngr = tm;
-
-        lv.TopPanel = TestKit.Obj("TopPanel");
-        lv.LevelPop = TestKit.Obj("LevelPop", null, false);
-        lv.LevelComplete = TestKit.Obj("LevelComplete", null, false);
-        lv.coinTxt = TestKit.Label("coinTxt", lv.TopPanel);
-        TestKit.Particle("coinReward", lv.coinTxt.gameObject);
-        lv.TargetTxt = TestKit.Label("TargetTxt");
-        lv.LvlTxt = TestKit.Label("LvlTxt");
-        lv.Score_Txt2 = TestKit.Label("Score");
-        lv.Level_Txt2 = TestKit.Label("Level");
-        lv.Coins_Txt2 = TestKit.Label("Coins");
-        lv.hand = At("hand");
+        // Popup child 1 holds the order's icons.
+        foreach (var popup in Shop(lv, "Juice", lv.PreSetGameFunctions, lv.updateTarget).popups)
+            TestKit.Imgs("topping", 2, TestKit.Obj("toppings", popup, false));
+        tm = lv.targetMngr;
         lv.Dustbin = At("Dustbin", 8, -8);
         lv.mixer = At("mixer", 0, 3);
         lv.outerParent = TestKit.Obj("outer");
@@ -99,36 +72,6 @@ public class JuiceLevelTests
         lv.ItemsOnJar[8].AddComponent<Animator>();
         lv.JuiceColors = new Color[6];
 
-        lv.characters = new GameObject[2];
-        lv.CharStartPos = new GameObject[2];
-        lv.CharEndPos = new GameObject[2];
-        lv.CharEye = new EyeBlinkControl[2];
-        lv.charPopup = new GameObject[2];
-        lv.popBar = new GameObject[2];
-        lv.tableCoin = new GameObject[2];
-        for (int i = 0; i < 2; i++)
-        {
-            float side = i == 0 ? -1 : 1;
-            lv.CharStartPos[i] = At("start" + i, 20 * side, 5);
-            lv.CharEndPos[i] = At("end" + i, 6 * side, 5);
-            lv.characters[i] = At("char" + i, 20 * side, 5);
-            TestKit.Particle("reward", lv.characters[i]);
-            lv.CharEye[i] = At("eye" + i, 0, 0, lv.characters[i]).AddComponent<EyeBlinkControl>();
-            lv.CharEye[i].myPos = new GameObject[0];
-            lv.charPopup[i] = TestKit.Obj("popup" + i, null, false);
-            TestKit.Obj("popupBg", lv.charPopup[i]);
-            TestKit.Imgs("topping", 2, TestKit.Obj("toppings", lv.charPopup[i], false));
-            lv.popBar[i] = At("bar" + i, 0, 0, lv.charPopup[i]);
-
-            lv.tableCoin[i] = At("coin" + i, 6 * side, 2);
-            lv.tableCoin[i].AddComponent<CanvasGroup>();
-            var coin = lv.tableCoin[i].AddComponent<CoinDragControl>();
-            coin.endPos = lv.coinTxt.gameObject;
-            coin.coinTxt = lv.coinTxt;
-            coin.updateTarget = new UnityEvent();
-            UnityEventTools.AddPersistentListener(coin.updateTarget, lv.updateTarget);
-            lv.tableCoin[i].SetActive(false);
-        }
         lv.popToppingSpr = TestKit.Sprs("fruitPop", 6);
         lv.glassPopSpr = TestKit.Sprs("glassPop", 3);
         lv.fruitonJarSpr = TestKit.Sprs("fruitOnJar", 6);
@@ -138,15 +81,6 @@ public class JuiceLevelTests
 
         Engine.Frame();
         return lv;
-    }
-
-    /// <summary>A drag as the player makes it: pick the item, move it onto the target, let go.</summary>
-    static void Drag(Action<GameObject> begin, Action on, Action end, GameObject item, GameObject target)
-    {
-        begin(item);
-        TestKit.PointAt(target);
-        on();
-        end();
     }
 
     /// <summary>Fruit, water, sugar, milk, ice and lid into the jar, a mix, a pour into the glass and a straw.</summary>
@@ -165,17 +99,6 @@ public class JuiceLevelTests
         Drag(lv.beginDragJar, lv.onDragJar, lv.EndDragJar, lv.dragItems[11], lv.Glass[glass]);
     }
 
-    /// <summary>Runs frames until a customer's order shows (its seat) or the level is over (-1).</summary>
-    static int NextCustomer(JuiceLevel lv)
-    {
-        for (float end = Time.time + 20; Time.time < end && !lv.LevelComplete.activeSelf; Engine.Frame())
-        {
-            int k = Array.FindIndex(lv.charPopup, p => p.activeSelf);
-            if (k >= 0) return k;
-        }
-        return -1;
-    }
-
     [Fact]
     public void ServedJuicesEarnCoinsUntilTheLevelIsCompleteAndTheNextOpens()
     {
@@ -184,7 +107,7 @@ public class JuiceLevelTests
         tm.startLevel(0);
         Assert.Equal("350", lv.TargetTxt.text);
 
-        for (int k; (k = NextCustomer(lv)) >= 0;)
+        for (int k; (k = NextCustomer(lv.charPopup, lv.LevelComplete)) >= 0;)
         {
             var order = k == 0 ? lv.Order1 : lv.Order2;
             MakeJuice(lv, order[0], order[1]);
@@ -213,7 +136,7 @@ public class JuiceLevelTests
         Engine.Reset();
         var lv = Build(out var tm);
         tm.startLevel(0);
-        int k = NextCustomer(lv);
+        int k = NextCustomer(lv.charPopup, lv.LevelComplete);
         var order = k == 0 ? lv.Order1 : lv.Order2;
         int fruit = (order[0] + 1) % 6, glass = (order[1] + 1) % 3;
 
@@ -242,7 +165,7 @@ public class JuiceLevelTests
         Engine.Reset();
         var lv = Build(out var tm);
         tm.startLevel(0);
-        int k = NextCustomer(lv);
+        int k = NextCustomer(lv.charPopup, lv.LevelComplete);
 
         Engine.Run(60.1f);
         Assert.False(lv.charPopup[k].activeSelf);

@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static BurgerLevelTests;
+using static LevelKit;
 
 /// <summary>
 /// Job 10: the pizza shop, from the level button through topped, baked, sauced and served pizzas, coins
@@ -13,24 +13,12 @@ public class PizzaLevelTests
     {
         TestKit.Sound();
         var lvl = TestKit.Obj("Pizza").AddComponent<PizzaLevel>();
-        lvl.targetMngr = LevelSelectTests.Select("Pizza", lvl.PreSetGameFunctions);
-        lvl.LevelPop = lvl.targetMngr.gameObject;
-        lvl.TopPanel = TestKit.Obj("TopPanel");
-        lvl.LevelComplete = TestKit.Obj("LevelComplete", active: false);
-        lvl.hand = TestKit.Img("Hand");
-        lvl.coinTxt = TestKit.Label("Coins");
-        TestKit.Particle("Fx", lvl.coinTxt.gameObject);
-        lvl.TargetTxt = TestKit.Label("Target");
-        lvl.LvlTxt = TestKit.Label("Level");
-        lvl.Score_Txt2 = TestKit.Label("Score2");
-        lvl.Level_Txt2 = TestKit.Label("Level2");
-        lvl.Coins_Txt2 = TestKit.Label("Coins2");
-        var seats = new Seats(lvl.coinTxt, lvl.updateTarget);
-        (lvl.characters, lvl.CharStartPos, lvl.CharEndPos, lvl.charPopup, lvl.popBar, lvl.tableCoin, lvl.CharEye) =
-            (seats.customers, seats.from, seats.to, seats.popups, seats.bars, seats.coins, seats.eyes);
+        var seats = Shop(lvl, "Pizza", lvl.PreSetGameFunctions, lvl.updateTarget);
+        // Popup children 1-4 hold the order's slots per level.
+        foreach (var popup in seats.popups) for (int k = 1; k < 5; k++) TestKit.Imgs("Slot", 6, TestKit.Obj("Slots" + k, popup));
 
-        lvl.cookHit = TestKit.Img("Oven", pos: At(0, -4));
-        lvl.Dustbin = TestKit.Img("Dustbin", pos: At(8, -4));
+        lvl.cookHit = At("Oven", 0, -4);
+        lvl.Dustbin = At("Dustbin", 8, -4);
         lvl.Bar = TestKit.Imgs("CookBar", 2);
         lvl.Loader = TestKit.Imgs("Loader", 2, active: false);
         lvl.Plate = new GameObject[2];
@@ -41,19 +29,19 @@ public class PizzaLevelTests
         for (int n = 0; n < 2; n++)
         {
             // A plate holds its shadow, the raw pizza the toppings go on, and the sauce.
-            lvl.Plate[n] = TestKit.Img("Plate" + n, pos: At(4 * n - 2, 0));
+            lvl.Plate[n] = At("Plate" + n, 4 * n - 2, 0);
             TestKit.Img("Shadow", lvl.Plate[n]);
             var raw = TestKit.Img(n + "-0-Pizza", lvl.Plate[n]);
-            toppings[n] = Enumerable.Range(0, 6).Select(i => Fx("Topping" + i, raw)).ToArray();
-            lvl.SauceTopping[n] = Fx("Sauce-on-" + n, lvl.Plate[n], active: false);
-            lvl.CookParent[n] = TestKit.Img("Grill" + n, pos: At(4 * n - 2, -4));
+            toppings[n] = Enumerable.Range(0, 6).Select(i => Fx(TestKit.Img("Topping" + i, raw))).ToArray();
+            lvl.SauceTopping[n] = Fx(TestKit.Img("Sauce-on-" + n, lvl.Plate[n], false));
+            lvl.CookParent[n] = At("Grill" + n, 4 * n - 2, -4);
             // The baking pizza the oven makes a copy of: its raw overlay (child 1) fades as it bakes.
-            lvl.PizzaSet[n] = TestKit.Img("BakingPizza" + n, pos: At(40, 40));
+            lvl.PizzaSet[n] = At("BakingPizza" + n, 40, 40);
             lvl.PizzaSet[n].AddComponent<CanvasGroup>();
             TestKit.Imgs("Layer", 2, lvl.PizzaSet[n]);
         }
         (lvl.Topping1, lvl.Topping2) = (toppings[0], toppings[1]);
-        lvl.ToppingsBtn = Enumerable.Range(0, 11).Select(i => TestKit.Img(i + "-Tray", pos: At(i, -8))).ToArray();
+        lvl.ToppingsBtn = Enumerable.Range(0, 11).Select(i => At(i + "-Tray", i, -8)).ToArray();
         lvl.RunObj = new GameObject[11];
         lvl.DragDummySprite = new Sprite[11];
         lvl.ToppingSpr = TestKit.Sprs("Topping", 11);
@@ -69,13 +57,13 @@ public class PizzaLevelTests
     {
         var plate = lvl.Plate[0];
         foreach (int t in items.Take(items.Length - 1))
-            Drag(lvl.ToppingsBtn[t], plate, lvl.beginItemsDrag, lvl.onDragItems, lvl.EndDragItems);
-        Drag(plate.transform.GetChild(1).gameObject, lvl.cookHit, lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag);
+            Drag(lvl.beginItemsDrag, lvl.onDragItems, lvl.EndDragItems, lvl.ToppingsBtn[t], plate);
+        Drag(lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag, plate.transform.GetChild(1).gameObject, lvl.cookHit);
         Engine.Run(5.1f);
-        Drag(lvl.CookParent[0].transform.GetChild(0).gameObject, plate, lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag);
+        Drag(lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag, lvl.CookParent[0].transform.GetChild(0).gameObject, plate);
         Engine.Frame();
-        Drag(lvl.ToppingsBtn[items[^1]], plate, lvl.beginItemsDrag, lvl.onDragItems, lvl.EndDragItems);
-        Drag(plate.transform.GetChild(2).gameObject, lvl.characters[seat], lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag);
+        Drag(lvl.beginItemsDrag, lvl.onDragItems, lvl.EndDragItems, lvl.ToppingsBtn[items[^1]], plate);
+        Drag(lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag, plate.transform.GetChild(2).gameObject, lvl.characters[seat]);
     }
 
     [Fact]
@@ -116,7 +104,7 @@ public class PizzaLevelTests
         int seat = seats.Next();
         var order = seat == 0 ? lvl.Order1 : lvl.Order2;
 
-        Drag(lvl.ToppingsBtn[order[2]], lvl.Plate[0], lvl.beginItemsDrag, lvl.onDragItems, lvl.EndDragItems);
+        Drag(lvl.beginItemsDrag, lvl.onDragItems, lvl.EndDragItems, lvl.ToppingsBtn[order[2]], lvl.Plate[0]);
         Assert.All(lvl.pizzaDesign1, id => Assert.Equal(-1, id));
 
         MakeAndServe(lvl, new[] { (order[0] + 1) % 4, 8, order[2] }, seat);
@@ -126,7 +114,7 @@ public class PizzaLevelTests
         Engine.Run(0.32f);
         Assert.True(lvl.hand.activeSelf);
 
-        Drag(lvl.Plate[0].transform.GetChild(2).gameObject, lvl.Dustbin, lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag);
+        Drag(lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag, lvl.Plate[0].transform.GetChild(2).gameObject, lvl.Dustbin);
         Engine.Frame();
         Assert.All(lvl.pizzaDesign1, id => Assert.Equal(-1, id));
         Assert.Equal(3, lvl.Plate[0].transform.childCount);

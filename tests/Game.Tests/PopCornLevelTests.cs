@@ -1,8 +1,6 @@
-using System;
-using UnityEditor.Events;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
+using static LevelKit;
 
 /// <summary>
 /// Job 11: the popcorn level started from level select, customers served popcorn and fries, their
@@ -11,40 +9,20 @@ using Xunit;
 /// </summary>
 public class PopCornLevelTests
 {
-    /// <summary>An Image on the canvas plane, 100 units before the camera, where the pointer drags to.</summary>
-    static GameObject At(string name, float x = 0, float y = 0, GameObject parent = null)
-    {
-        var go = TestKit.Img(name, parent, true, new Vector3(x, y, 100));
-        go.AddComponent<CanvasRenderer>();
-        return go;
-    }
-
     /// <summary>The level's scene (level 1 orders popcorn and fries), the level select that starts it, and the sound objects; Start has run.</summary>
     static PopCornLevel Build(out TargetManager tm)
     {
         TestKit.Sound();
         var lv = TestKit.Obj("PopCornLevel").AddComponent<PopCornLevel>();
-        tm = TestKit.Obj("LevelSelect").AddComponent<TargetManager>();
-        tm.levelMode = "PopCorn";
-        tm.lockP = TestKit.Obj("locks");
-        tm.btnP = TestKit.Obj("btns");
-        TestKit.Imgs("lock", 6, tm.lockP);
-        TestKit.Imgs("btn", 6, tm.btnP);
-        tm.InitLevel = new UnityEvent();
-        UnityEventTools.AddPersistentListener(tm.InitLevel, lv.PreSetGameFunctions);
-        lv.targetMngr = tm;
-
-        lv.TopPanel = TestKit.Obj("TopPanel");
-        lv.LevelPop = TestKit.Obj("LevelPop", null, false);
-        lv.LevelComplete = TestKit.Obj("LevelComplete", null, false);
-        lv.coinTxt = TestKit.Label("coinTxt", lv.TopPanel);
-        TestKit.Particle("coinReward", lv.coinTxt.gameObject);
-        lv.TargetTxt = TestKit.Label("TargetTxt");
-        lv.LvlTxt = TestKit.Label("LvlTxt");
-        lv.Score_Txt2 = TestKit.Label("Score");
-        lv.Level_Txt2 = TestKit.Label("Level");
-        lv.Coins_Txt2 = TestKit.Label("Coins");
-        lv.hand = At("hand");
+        // Popup child 1 holds the order's icons.
+        foreach (var popup in Shop(lv, "PopCorn", lv.PreSetGameFunctions, lv.updateTarget).popups)
+        {
+            var toppings = TestKit.Obj("toppings", popup, false);
+            TestKit.Imgs("topping", 2, toppings);
+            TestKit.Obj("T", toppings, false);
+            TestKit.Obj("T", toppings, false);
+        }
+        tm = lv.targetMngr;
         lv.Loader = At("Loader", 0, 8);
         lv.Bar = At("Bar", 0, 0, lv.Loader);
 
@@ -61,39 +39,6 @@ public class PopCornLevelTests
         TestKit.Particle("reward", lv.popcorn);
         TestKit.Particle("reward", lv.fry);
 
-        lv.characters = new GameObject[2];
-        lv.CharStartPos = new GameObject[2];
-        lv.CharEndPos = new GameObject[2];
-        lv.CharEye = new EyeBlinkControl[2];
-        lv.charPopup = new GameObject[2];
-        lv.popBar = new GameObject[2];
-        lv.tableCoin = new GameObject[2];
-        for (int i = 0; i < 2; i++)
-        {
-            float side = i == 0 ? -1 : 1;
-            lv.CharStartPos[i] = At("start" + i, 20 * side, 5);
-            lv.CharEndPos[i] = At("end" + i, 6 * side, 5);
-            lv.characters[i] = At("char" + i, 20 * side, 5);
-            TestKit.Particle("reward", lv.characters[i]);
-            lv.CharEye[i] = At("eye" + i, 0, 0, lv.characters[i]).AddComponent<EyeBlinkControl>();
-            lv.CharEye[i].myPos = new GameObject[0];
-            lv.charPopup[i] = TestKit.Obj("popup" + i, null, false);
-            TestKit.Obj("popupBg", lv.charPopup[i]);
-            var toppings = TestKit.Obj("toppings", lv.charPopup[i], false);
-            TestKit.Imgs("topping", 2, toppings);
-            TestKit.Obj("T", toppings, false);
-            TestKit.Obj("T", toppings, false);
-            lv.popBar[i] = At("bar" + i, 0, 0, lv.charPopup[i]);
-
-            lv.tableCoin[i] = At("coin" + i, 6 * side, 2);
-            lv.tableCoin[i].AddComponent<CanvasGroup>();
-            var coin = lv.tableCoin[i].AddComponent<CoinDragControl>();
-            coin.endPos = lv.coinTxt.gameObject;
-            coin.coinTxt = lv.coinTxt;
-            coin.updateTarget = new UnityEvent();
-            UnityEventTools.AddPersistentListener(coin.updateTarget, lv.updateTarget);
-            lv.tableCoin[i].SetActive(false);
-        }
         lv.popToppingSpr = TestKit.Sprs("topping", 6);
         lv.fryerSpr = TestKit.Sprs("fryer", 2);
         lv.popSpr = TestKit.Sprs("popcorn", 2);
@@ -103,15 +48,6 @@ public class PopCornLevelTests
 
         Engine.Frame();
         return lv;
-    }
-
-    /// <summary>A drag as the player makes it: pick the item, move it onto the target, let go.</summary>
-    static void Drag(Action<GameObject> begin, Action on, Action end, GameObject item, GameObject target)
-    {
-        begin(item);
-        TestKit.PointAt(target);
-        on();
-        end();
     }
 
     /// <summary>The spoon scoops popcorn from the machine into the tub.</summary>
@@ -140,17 +76,6 @@ public class PopCornLevelTests
         Drag(lv.beginDragItems, lv.onDragItems, lv.EndDragItems, lv.fry, lv.characters[seat]);
     }
 
-    /// <summary>Runs frames until a customer's order shows (its seat) or the level is over (-1).</summary>
-    static int NextCustomer(PopCornLevel lv)
-    {
-        for (float end = Time.time + 20; Time.time < end && !lv.LevelComplete.activeSelf; Engine.Frame())
-        {
-            int k = Array.FindIndex(lv.charPopup, p => p.activeSelf);
-            if (k >= 0) return k;
-        }
-        return -1;
-    }
-
     [Fact]
     public void ServedOrdersEarnCoinsUntilTheLevelIsCompleteAndTheNextOpens()
     {
@@ -159,7 +84,7 @@ public class PopCornLevelTests
         tm.startLevel(0);
         Assert.Equal("350", lv.TargetTxt.text);
 
-        for (int k; (k = NextCustomer(lv)) >= 0;)
+        for (int k; (k = NextCustomer(lv.charPopup, lv.LevelComplete)) >= 0;)
         {
             ServePopcorn(lv, k);
             ServeFries(lv, k);
@@ -187,7 +112,7 @@ public class PopCornLevelTests
         Engine.Reset();
         var lv = Build(out var tm);
         tm.startLevel(0);
-        int k = NextCustomer(lv);
+        int k = NextCustomer(lv.charPopup, lv.LevelComplete);
         var order = k == 0 ? lv.Order1 : lv.Order2;
         var ticks = k == 0 ? lv.Tick1 : lv.Tick2;
 
@@ -215,7 +140,7 @@ public class PopCornLevelTests
         Engine.Reset();
         var lv = Build(out var tm);
         tm.startLevel(0);
-        int k = NextCustomer(lv);
+        int k = NextCustomer(lv.charPopup, lv.LevelComplete);
         ServePopcorn(lv, k);
 
         Engine.Run(60.1f);
