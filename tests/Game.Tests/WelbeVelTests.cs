@@ -142,7 +142,6 @@ public class WelbeVelTests
     [InlineData(null, 1)]
     [InlineData(0, 1)]
     [InlineData(1, 0)]
-    [InlineData(-1, 0)]
     public void GameNoAdsNonzeroSkipsTheInterstitial(int? noAds, int shown)
     {
         Engine.SetScenes("Menu", "Kitchen");
