@@ -131,17 +131,9 @@ public class CakeLevelTests
         }
 
         // The level ends once the target is reached and both seats are empty: 50 coins a customer on level 1.
-        Assert.True(level.LevelComplete.activeSelf);
         Assert.InRange(level.target, 350, 400);
         Assert.Equal(50 * served, level.target);
-        Assert.Equal(level.target, PlayerPrefs.GetInt("CoinCount"));
-        string coins = level.target.ToString();
-        Assert.Equal(new[] { coins, "350", "1", coins }, new[] { level.coinTxt.text, level.Score_Txt2.text, level.Level_Txt2.text, level.Coins_Txt2.text });
-        Assert.Equal("110000", PlayerPrefs.GetString("Cake"));
-        Engine.Run(0.4f);
-        Assert.True(level.targetMngr.btns[1].activeSelf);
-        Assert.False(level.targetMngr.locks[1].activeSelf);
-        Assert.Empty(Engine.Exceptions);
+        Completed(level, "Cake");
     }
 
     [Fact]

@@ -117,17 +117,8 @@ public class JuiceLevelTests
         }
         Engine.Run(0.4f);
 
-        Assert.True(lv.LevelComplete.activeSelf);
         Assert.True(lv.target >= 350);
-        Assert.Equal(lv.target, PlayerPrefs.GetInt("CoinCount"));
-        Assert.Equal(lv.target.ToString(), lv.coinTxt.text);
-        Assert.Equal(lv.target.ToString(), lv.Coins_Txt2.text);
-        Assert.Equal("350", lv.Score_Txt2.text);
-        Assert.Equal("1", lv.Level_Txt2.text);
-        Assert.Equal("110000", PlayerPrefs.GetString("Juice"));
-        Assert.False(tm.locks[1].activeSelf);
-        Assert.True(tm.btns[1].activeSelf);
-        Assert.Empty(Engine.Exceptions);
+        Completed(lv, "Juice");
     }
 
     [Fact]

@@ -59,6 +59,21 @@ internal static class LevelKit
         return -1;
     }
 
+    /// <summary>A finished level 1 of a shop: the panel, the saved and shown coins and scores, and level 2
+    /// open in the save and, 0.4 s later, on the level select.</summary>
+    internal static void Completed(dynamic level, string mode)
+    {
+        Assert.True(level.LevelComplete.activeSelf);
+        Assert.Equal((int)level.target, PlayerPrefs.GetInt("CoinCount"));
+        string coins = level.target.ToString();
+        Assert.Equal(new[] { coins, "350", "1", coins }, new string[] { level.coinTxt.text, level.Score_Txt2.text, level.Level_Txt2.text, level.Coins_Txt2.text });
+        Assert.Equal("110000", PlayerPrefs.GetString(mode));
+        Engine.Run(0.4f);
+        Assert.True(level.targetMngr.btns[1].activeSelf);
+        Assert.False(level.targetMngr.locks[1].activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     /// <summary>
     /// Sets a shop level's scene fields (the level classes share their names but no type): the level select whose
     /// buttons start the level, the top panel and level-complete panel with their labels, the hand and the seats.

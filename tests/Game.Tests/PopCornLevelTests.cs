@@ -93,17 +93,8 @@ public class PopCornLevelTests
         }
         Engine.Run(0.4f);
 
-        Assert.True(lv.LevelComplete.activeSelf);
         Assert.True(lv.target >= 350);
-        Assert.Equal(lv.target, PlayerPrefs.GetInt("CoinCount"));
-        Assert.Equal(lv.target.ToString(), lv.coinTxt.text);
-        Assert.Equal(lv.target.ToString(), lv.Coins_Txt2.text);
-        Assert.Equal("350", lv.Score_Txt2.text);
-        Assert.Equal("1", lv.Level_Txt2.text);
-        Assert.Equal("110000", PlayerPrefs.GetString("PopCorn"));
-        Assert.False(tm.locks[1].activeSelf);
-        Assert.True(tm.btns[1].activeSelf);
-        Assert.Empty(Engine.Exceptions);
+        Completed(lv, "PopCorn");
     }
 
     [Fact]
