@@ -349,6 +349,7 @@ public class BurgerLevel : MonoBehaviour {
 			if (tempSprite != null) {
 				curObj.SetSprite (tempSprite, 100f, true);
 			}
+			tempSprite = null;
 		if (RunObj [curDragID] != null) {
 			RunObj [curDragID].SetActive (false);
 		}

@@ -1500,8 +1500,9 @@ public class CakeLevel : MonoBehaviour
             if (charID == 1 && !isSecondCharacter)
             {
                 isSecondCharacter = true;
-                // Frees seat 0, which reEnter was holding during the guide.
-                charOnScreen[0] = -1;
+                // Seat 0, which reEnter was holding empty during the guide, takes a customer again.
+                charOnScreen[0] = 1;
+                moveCharToScreen(0);
             }
         }
         else

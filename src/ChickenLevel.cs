@@ -312,6 +312,7 @@ public class ChickenLevel : MonoBehaviour {
         if (tempSprite != null) {
             curObj.SetSprite(tempSprite);
         }
+        tempSprite = null;
         // The source always snaps back, whether or not the drop succeeded; a successful drop shows
         // the item through the grill or fryer.
         curObj.SetPosition(Pos);
@@ -365,13 +366,11 @@ public class ChickenLevel : MonoBehaviour {
 	
             dist = curObj.getDistance(Dustbin);            
 
-            // Dropping a grilled item near the bin discards it and marks the plate as taken.
+            // Dropping a grilled item near the bin takes it off its grill, as plating does, and frees the grill.
             if (dist < 1.5f) {  
-                resetPizza(curDragID);
-                Destroy(curObj.gameObject);
-                Plate[curDragID].transform.GetChild(1).gameObject.SetActive(true);                
-
-                PlateStatus[curDragID] = true;
+                curObj.EnableDrag(false);
+                curObj.SetActive(false);
+                grill[tempGrillID] = false;
 
 				settingsMngr.PlayAtOnce(1);
             }                    

@@ -451,9 +451,10 @@ public class JuiceLevel : MonoBehaviour {
     /// </summary>
     private bool[] isFilled = new bool[3] { false, false, false };
     private bool[] isStraw = new bool[3] { false, false, false };
+    private int[] glassFruit = new int[3];
     /// <summary>
-    /// An order slot is set to 99 once it matches. The fruit matches fruitID and the glass matches
-    /// curDragID. Both slots must be 99 before the customer leaves. A wrong glass only triggers the
+    /// An order slot is set to 99 once it matches. The fruit matches the fruit poured into the glass
+    /// and the glass matches curDragID. Both slots must be 99 before the customer leaves. A wrong glass only triggers the
     /// dustbin hint, so a slot that matched stays 99 for the next attempt.
     /// </summary>
     void checkFood(int n)
@@ -461,7 +462,7 @@ public class JuiceLevel : MonoBehaviour {
         if (n == 0)
         {
             int c = 0;
-            if (Order1[0] == fruitID)
+            if (Order1[0] == glassFruit[curDragID])
             {
                 Order1[0] = 99;
             }
@@ -502,7 +503,7 @@ public class JuiceLevel : MonoBehaviour {
         else if (n == 1)
         {
             int c = 0;
-            if (Order2[0] == fruitID)
+            if (Order2[0] == glassFruit[curDragID])
             {
                 Order2[0] = 99;
             }
@@ -762,6 +763,7 @@ public class JuiceLevel : MonoBehaviour {
                         glassJuice[i].Play("fill", true);
                         curObj.SetActive(false);
                         isFilled[i] = true;
+                        glassFruit[i] = fruitID;
                         jarAnim[i].SetActive(true);
                         ParticleSystem.MainModule m = jarAnimPart[i].main;
                         m.startColor = new ParticleSystem.MinMaxGradient(JuiceColors[fruitID]);

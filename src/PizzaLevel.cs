@@ -375,6 +375,7 @@ public class PizzaLevel : MonoBehaviour
 		{
 			curObj.SetSprite(tempSprite, 100f, true);
 		}
+		tempSprite = null;
 		curObj.SetPosition(Pos);
 	}
 

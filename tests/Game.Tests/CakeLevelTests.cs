@@ -175,4 +175,14 @@ public class CakeLevelTests
         Assert.Equal(0, PlayerPrefs.GetInt("CoinCount"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void SeatZeroTakesACustomerAgainAfterTheGuidedRound()
+    {
+        var level = Play(0);
+        // Seats 0 and 1 get cakes, then seat 1 the first drink, which ends the guided round.
+        for (int i = 0; i < 3; i++) Serve(level, Waiting(level));
+        Until(() => level.charPopup[0].activeSelf, 10);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -174,4 +174,36 @@ public class ChickenLevelTests
         Assert.Equal(0, PlayerPrefs.GetInt("CoinCount"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void ABinnedGrilledPieceFreesItsGrillAndLeavesThePlates()
+    {
+        var level = Play(0);
+        var audio = GameObject.FindGameObjectWithTag("Player").GetComponent<AudioManager>();
+        var cooked = level.CookParent[0].transform.GetChild(2).gameObject;
+        for (int i = 0; i < 2; i++)
+        {
+            Drag(level.beginItemsDrag, level.onDragItems, level.EndDragItems, level.ToppingsBtn[0], level.CookParent[0]);
+            Engine.Run(5.1f);
+            Assert.True(cooked.activeSelf);
+            Drag(level.beginPizzaDrag, level.dragPizza, level.EndPizzaDrag, cooked, level.Dustbin);
+            Assert.False(cooked.activeSelf);
+        }
+        Assert.Equal(new[] { false, false }, level.grill);
+        Assert.Equal(new[] { 1, 1 }, level.Plate.Select(p => p.Length())); // only their dishes
+        Assert.Contains(audio.clips[1], audio.specialSrc1.played);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AnItemWithoutADragSpriteEndsItsDragWithItsOwnSprite()
+    {
+        var level = Play(0);
+        var items = level.ToppingsBtn;
+        var own = items[3].GetSprite();
+        items[2].GetComponent<UnityEngine.UI.Image>().sprite = TestKit.Spr("Leg");
+        level.DragDummySprite[2] = TestKit.Spr("Dragged");
+        foreach (int id in new[] { 2, 3 }) Drag(level.beginItemsDrag, level.onDragItems, level.EndDragItems, items[id], level.Dustbin);
+        Assert.Same(own, items[3].GetSprite());
+    }
 }

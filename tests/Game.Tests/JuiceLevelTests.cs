@@ -167,4 +167,18 @@ public class JuiceLevelTests
         Assert.Equal(0, lv.target);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void AGlassIsJudgedByTheFruitPouredIntoItNotTheJarsLastMix()
+    {
+        Engine.Reset();
+        var lv = Build(out var tm);
+        tm.startLevel(0);
+        int k = NextCustomer(lv.charPopup, lv.LevelComplete);
+        var order = k == 0 ? lv.Order1 : lv.Order2;
+        MakeJuice(lv, order[0], order[1]);
+        MakeJuice(lv, (order[0] + 1) % 6, (order[1] + 1) % 3);
+        Drag(lv.beginDragGlass, lv.onDragGlass, lv.EndDragGlass, lv.Glass[order[1]], lv.characters[k]);
+        Assert.True(lv.tableCoin[k].activeSelf);
+    }
 }
