@@ -454,8 +454,8 @@ public class JuiceLevel : MonoBehaviour {
     private int[] glassFruit = new int[3];
     /// <summary>
     /// An order slot is set to 99 once it matches. The fruit matches the fruit poured into the glass
-    /// and the glass matches curDragID. Both slots must be 99 before the customer leaves. A wrong glass only triggers the
-    /// dustbin hint, so a slot that matched stays 99 for the next attempt.
+    /// and the glass matches curDragID. Both slots must be 99 before the customer leaves. A wrong
+    /// glass only triggers the dustbin hint, so a slot that matched stays 99 for the next attempt.
     /// </summary>
     void checkFood(int n)
     {
