@@ -1010,8 +1010,9 @@ public class churios : MonoBehaviour
         // example, a target of 100 completes on the fourth coin.
         if (points == StaticLevelsScore[CommonManager.currentLevel - 1])
         {
-            // The next level number is stored as Grade.
-            PlayerPrefs.SetInt("Grade", (CommonManager.currentLevel + 1));
+            // The next level number is stored as Grade; it never goes down or passes the last level.
+            int grade = Mathf.Max(PlayerPrefs.GetInt("Grade"), CommonManager.currentLevel + 1);
+            PlayerPrefs.SetInt("Grade", Mathf.Min(grade, StaticLevelsScore.Length));
             print("levelcompleted  :" + PlayerPrefs.GetInt("Grade"));
             myManager.SetActive(false);
             levelCompletePanel.popUp(0, 1f, 1, false, false);

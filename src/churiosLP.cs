@@ -26,19 +26,6 @@ public class churiosLP : MonoBehaviour
     }
     private void OnEnable()
     {
-        
-        // Raises currentLevel by at most one per enable, and only when some level is flagged
-        // completed; the break stops further increments.
-        for (int i = 0; i < CommonManager.IsLevelCompleted.Length; i++)
-        {
-            if (CommonManager.IsLevelCompleted[i])
-            {
-                print("vandhaCHU");
-                CommonManager.currentLevel++;
-                break;
-            }
-            
-        }
         print("curLevelPpanel-------->"+CommonManager.currentLevel);
         print("PreviouSlEvel------>>"+CommonManager.IsLevelCompleted[0]);
         print("curLevelTarget-------->"+CommonManager.curTargetLevel);
@@ -78,7 +65,7 @@ public class churiosLP : MonoBehaviour
             
         }
         // Grade unlocks the first Grade levels as well, so whichever of the two values is larger
-        // decides. Grade must not exceed the lock count.
+        // decides. scoreCard keeps Grade within the level count.
         for (int i = 0; i < PlayerPrefs.GetInt("Grade"); i++)
         {
             Islocked[i] = false;
@@ -88,11 +75,12 @@ public class churiosLP : MonoBehaviour
     }
 
     /// <summary>
-    /// s indexes LevelTargert. The target is set before the manager is shown so it can read the
-    /// value.
+    /// s indexes LevelTargert. The target and the 1-based level are set before the manager is
+    /// shown so it can read them.
     /// </summary>
     public void LevelSelectBtns(int s)
     {
+        CommonManager.currentLevel = s + 1;
         CommonManager.curTarget = LevelTargert[s];
         print("curTarget----------->>" + CommonManager.curTarget);
         levelPopUp.popUp(1, 0, 1, false, false);

@@ -192,7 +192,6 @@ public class ChurrosTests
 
         c.TempNext();
         Assert.True(panel.gameObject.activeSelf);
-        Assert.Equal(2, CommonManager.currentLevel);
         Assert.False(panel.locks[1].activeSelf);
         Assert.True(panel.locks[2].activeSelf);
         Assert.Empty(Engine.Exceptions);
@@ -205,6 +204,28 @@ public class ChurrosTests
         Assert.All(panel.locks.Take(3), l => Assert.False(l.activeSelf));
         Assert.All(panel.locks.Skip(3), l => Assert.True(l.activeSelf));
         Assert.Equal(new[] { false, false, false, true, true, true }, panel.Islocked);
+    }
+
+    [Fact]
+    public void TheTappedLevelIsPlayedAndTheSavedGradeNeitherDropsNorPassesTheLastLevel()
+    {
+        Build(grade: 3);
+        Open(0);
+        level.scoreCard(0);
+        Assert.Equal(3, PlayerPrefs.GetInt("Grade"));
+        level.TempNext();
+        Assert.True(panel.locks[3].activeSelf);
+        Open(2);
+        Assert.Equal(new[] { "3", "75" }, new[] { level.levelText.text, level.TargetText.text });
+        Assert.False(level.MachineLocks[1].activeSelf);
+
+        Build(grade: 6);
+        Open(5);
+        for (int i = 0; i < 6; i++) level.scoreCard(0);
+        level.TempNext();
+        Assert.Equal(6, PlayerPrefs.GetInt("Grade"));
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
