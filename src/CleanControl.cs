@@ -19,7 +19,7 @@ public class CleanControl : MonoBehaviour
     public ParticleSystem[] cleanParticles;
     public bool[] rub;
     public UnityEvent OnComplete;
-    int curID, curStep, count, charID, showerMode;
+    int curID, curStep, count, charID, showerMode, shampID;
     float dist, scaleVal;
     Vector3 Pos;
     GameObject curObj;
@@ -43,9 +43,8 @@ public class CleanControl : MonoBehaviour
             {
                 cleanOrderAry[i] = int.Parse(cleaningOrder[i].ToString());
             }
-            // rub has one slot per step but is indexed by tool id, so every tool id must be below
-            // cleaningOrder.Length.
-            rub = new bool[cleanOrderAry.Length];
+            // rub has one slot per tool and is indexed by tool id.
+            rub = new bool[cleanObjs.Length];
             curID = cleanOrderAry[curStep];
         }
         EnableObj(cleanOrderAry[curStep]);
@@ -109,6 +108,7 @@ public class CleanControl : MonoBehaviour
     {
         hand.HideHand();
         curID = int.Parse(obj.name);
+        shampID = curID;
         curObj = obj;
         Pos = curObj.transform.position;
     }
@@ -152,9 +152,10 @@ public class CleanControl : MonoBehaviour
     {
         runObj.getMousePosition();
 
+        // The pastes are scrubbed only during the tube's own step.
         for (int i = 0; i < shampPastes.Length; i++)
         {
-            if (rub[curID] && shampPastes[i].getAlpha() > 0)
+            if (rub[shampID] && shampPastes[i].getAlpha() > 0)
             {
                 dist = runObj.getDistance(shampPastes[i]);
                 // The finger uses a 1-unit radius, tighter than the tool's 1.5.

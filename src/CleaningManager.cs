@@ -320,9 +320,8 @@ public class CleaningManager : MonoBehaviour
                 tempArr2[i] = int.Parse(cleaningOrder[i].ToString());
             }
 
-            // rub is indexed by object id, so every id used in cleaningOrder must be below
-            // cleaningOrder.Length.
-            rub = new bool[tempArr2.Length];
+            // rub is indexed by object id, one slot per clean object.
+            rub = new bool[CleanObjects.Length];
 
             curID = tempArr2[curBtn];
         }

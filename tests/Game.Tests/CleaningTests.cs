@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
@@ -51,10 +52,10 @@ public class CleaningTests
     //------------------------- CleaningManager -------------------------
 
     /// <summary>
-    /// A grooming stage: three items in two groups ("21") for two targets, then the shower (0) and the sponge
-    /// (1) over two dust pieces, as objects or behind icons; Start has run.
+    /// A grooming stage: three items in two groups ("21") for two targets, then the shower (0), the sponge
+    /// (1) and any further tools over two dust pieces, as objects or behind icons; Start has run.
     /// </summary>
-    static CleaningManager Stage(string order, bool icons = false)
+    static CleaningManager Stage(string order, bool icons = false, int tools = 2)
     {
         TestKit.Sound();
         var m = TestKit.Obj("Stage").AddComponent<CleaningManager>();
@@ -65,7 +66,7 @@ public class CleaningTests
         m.StarParticle = TestKit.Particle("stars");
         m.handArrow = At("hand", 0, 0);
         m.cleanObjPanel = TestKit.Obj("cleanPanel");
-        m.CleanObjects = new[] { At("shower", 8, -6), At("sponge", 8, -6) };
+        m.CleanObjects = Enumerable.Range(0, tools).Select(i => At("tool" + i, 8, -6)).ToArray();
         m.cleanIconBtn = icons ? Row("icon", 2, -10, 2) : new GameObject[0];
         m.CleanPopup = new GameObject[0];
         m.CleanParticle = new ParticleSystem[0];
@@ -91,10 +92,10 @@ public class CleaningTests
         m.EndDragItems();
     }
 
-    static void Clean(CleaningManager m, GameObject tool)
+    static void Clean(CleaningManager m, GameObject tool, GameObject[] spots = null)
     {
         m.BeginClean(tool);
-        Scrub(m.onDrag, m.dust1, () => !tool.activeSelf);
+        Scrub(m.onDrag, spots ?? m.dust1, () => !tool.activeSelf);
         m.EndClean();
     }
 
@@ -126,6 +127,23 @@ public class CleaningTests
         Assert.Equal(1, cleaned);
         Assert.False(m.loader.activeSelf);
         Assert.Equal(0.01f, m.bar.transform.localScale.x);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TowelAndBlowerOfATenToolKitEachEndTheirStep()
+    {
+        var m = Stage("068", tools: 10);
+        int cleaned = 0;
+        UnityEventTools.AddPersistentListener(m.onCompleteCleaning, () => cleaned++);
+        m.dummy = Row("face", 2, 0, 3);
+        foreach (var f in m.dummy) f.setAlpha(0.5f); // half dry
+        for (int i = 0; i < 3; i++) Drop(m, m.DragObjects[i], m.DragHit[i < 2 ? 0 : 1].transform.position);
+        Clean(m, m.CleanObjects[0]);
+        Clean(m, m.CleanObjects[6], m.dummy);
+        Assert.True(m.CleanObjects[8].activeSelf);
+        Clean(m, m.CleanObjects[8], m.dummy);
+        Assert.Equal(1, cleaned);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -273,6 +291,30 @@ public class CleaningTests
 
         Assert.Equal(1, done);
         Assert.False(c.cleanObjs[1].activeSelf);
+    }
+
+    [Fact]
+    public void ALeftoverPasteDoesNotEndTheBrushStep()
+    {
+        var c = Scene(0, "10");
+        int done = 0;
+        c.OnComplete.AddListener(() => done++);
+        Shampoo(c);
+        Scrub(c.onDragFinger, c.shampPastes, () => c.cleanObjs[0].activeSelf);
+        c.BeginDrag(c.cleanObjs[0]);
+        c.onDragFinger(); // the finger on a paste with a little left
+        Assert.Equal(0, done);
+        Brush(c);
+        Assert.Equal(1, done);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ASceneWhoseOnlyStepIsToolOneStarts()
+    {
+        var c = Scene(0, "1");
+        Assert.True(c.cleanObjs[1].activeSelf);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
