@@ -120,12 +120,12 @@ namespace UnityEngine
 
             foreach (var b in Behaviours().Where(b => b.awoken && !b.started && b.isActiveAndEnabled).ToArray())
             {
-                if (b.destroyed || !b.isActiveAndEnabled) continue;
+                if (b.destroyed || !b.isActiveAndEnabled || Dying(b)) continue;
                 b.started = true;
                 Message(b, "Start");
             }
             foreach (var b in Behaviours().Where(b => b.started).ToArray())
-                if (!b.destroyed && b.isActiveAndEnabled) Message(b, "Update");
+                if (!b.destroyed && b.isActiveAndEnabled && !Dying(b)) Message(b, "Update");
 
             foreach (var inv in invokes.OrderBy(i => i.due).ToArray())
             {
@@ -145,6 +145,14 @@ namespace UnityEngine
                 pendingDestroy.RemoveAt(0);
                 DestroyNow(o);
             }
+        }
+
+        /// <summary>Whether Destroy waits for the end of the frame on the behaviour, its object or a parent of it.</summary>
+        private static bool Dying(Behaviour b)
+        {
+            for (var t = b.transform; t != null; t = t.parent)
+                if (pendingDestroy.Contains(t.gameObject)) return true;
+            return pendingDestroy.Contains(b);
         }
 
         private static IEnumerable<Behaviour> Behaviours() => objects.ToArray().SelectMany(o => o.components.ToArray()).OfType<Behaviour>();

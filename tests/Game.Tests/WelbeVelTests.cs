@@ -48,8 +48,9 @@ public class WelbeVelTests
         public GameObject canvas, blackOverlay, background;
     }
 
-    /// <summary>The persistent loading screen as its scene holds it (hidden canvas with overlay and background), after its Start.</summary>
-    static Screen LoadingScreenInScene()
+    /// <summary>The persistent loading screen as its scene holds it (hidden canvas with overlay and background), after its Start
+    /// unless a scene load is building it.</summary>
+    static Screen LoadingScreenInScene(bool start = true)
     {
         var s = new Screen();
         var root = TestKit.Obj("LoadingScreen");
@@ -60,7 +61,7 @@ public class WelbeVelTests
         foreach (var (field, value) in new[] { ("_canvas", s.canvas), ("_blackOverlay", s.blackOverlay), ("_background", s.background) })
             typeof(WelbeVel.LoadingScreen.Impl.LoadingScreen).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s.component, value);
         TestKit.Obj("Mediation").AddComponent<CG_MediationHandler>();
-        Engine.Frame();
+        if (start) Engine.Frame();
         return s;
     }
 
@@ -114,6 +115,24 @@ public class WelbeVelTests
         Assert.Equal(new[] { "LogScreen: Kitchen" }, Hits);
         Assert.Equal(1, InterstitialsShown);
         Assert.False(s.canvas.activeSelf || s.blackOverlay.activeSelf || s.background.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void HomeWithTheLoadingScreenIsEnteredAgainAndTheHandlerReadsTheScreensProgress()
+    {
+        Engine.SetScenes("Home", "Menu");
+        SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "Home") LoadingScreenInScene(false); };
+        LoadingScreenInScene();
+        var progress = new List<float>();
+        foreach (var scene in new[] { "Menu", "Home", "Menu" })
+        {
+            SwitchSceneInScene().LoadLevelWithLoadingScreen(scene);
+            for (int i = 0; i < 200; i++, Engine.Frame()) progress.Add(WelbeVelManager.LoadingScreenHandler.Progress);
+            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+        }
+        Assert.Contains(60f, progress.Select(p => (float)Math.Round(p, 3)));
+        Assert.Equal(100f, progress[^1]);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -25,12 +25,9 @@ namespace WelbeVel.LoadingScreen.Api {
             }
         }
 
-        /// <summary>
-        /// Always 0. It does not read the progress of the current loading screen instance.
-        /// </summary>
         public float Progress {
             get {
-                return 0f;
+                return _loadingScreen.Progress;
             }
         }
 
