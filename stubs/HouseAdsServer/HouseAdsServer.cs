@@ -12,7 +12,8 @@ using System.Xml.Linq;
 /// <summary>
 /// A local house-ads server on a free port. Replies to a load with a banner (or packed "zero" when
 /// Packed is "zero"), serves the banner image as a blank PNG of ImageWidth x ImageHeight, and records
-/// the URL of each load, impression and click it receives. Requests are answered one at a time.
+/// the URL of each load, impression and click it receives. Requests are answered one at a time, each
+/// after Delay milliseconds.
 /// </summary>
 public class HouseAdsServer
 {
@@ -21,6 +22,7 @@ public class HouseAdsServer
 
     public string Packed = "com.example.othergame";
     public string Link = "https://example.com/othergame";
+    public int Delay;
     public readonly List<string> Loads = new List<string>(), Impressions = new List<string>(), Clicks = new List<string>();
     public string BaseUrl { get; private set; }
 
@@ -58,6 +60,7 @@ public class HouseAdsServer
 
     void Answer(HttpListenerContext context)
     {
+        System.Threading.Thread.Sleep(Delay);
         var request = context.Request;
         byte[] body = new byte[0];
         if (request.Url.AbsolutePath == "/banner.png")

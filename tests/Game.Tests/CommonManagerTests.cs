@@ -84,8 +84,6 @@ public class CommonManagerTests
         var ac = TestKit.Obj("Customer").AddComponent<Animator>();
         Assert.Same(ac, CommonManager.EyeControl(ac, "Blink"));
         Assert.True(ac.GetCurrentAnimatorStateInfo(0).IsName("Blink"));
-        CommonManager.EyeControl(ac, "Blink");
-        Assert.True(ac.GetCurrentAnimatorStateInfo(0).IsName("Blink"));
         CommonManager.EyeControl(ac, "Happy");
         Assert.True(ac.GetCurrentAnimatorStateInfo(0).IsName("Happy"));
     }

@@ -67,9 +67,12 @@ public class HouseAdsTests : IDisposable
         var banner = NewBanner();
         FrameUntil(() => server.Impressions.Count == 1);
 
+        server.Delay = 200; // a slow server: the link waits for the click to be recorded
         banner.clicked();
-        FrameUntil(() => Engine.OpenedURLs.Count == 1);
+        int clicksWhenOpened = -1;
+        FrameUntil(() => (clicksWhenOpened = server.Clicks.Count) >= 0 && Engine.OpenedURLs.Count == 1);
 
+        Assert.Equal(1, clicksWhenOpened);
         Assert.Contains("clicked=1&spotid=" + HouseAdsServer.SpotId, Assert.Single(server.Clicks));
         Assert.Equal(server.Link, Engine.OpenedURLs[0]);
         FrameUntil(() => server.Loads.Count == 2);
