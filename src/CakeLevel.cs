@@ -879,8 +879,8 @@ public class CakeLevel : MonoBehaviour
     }
 
     /// <summary>
-    /// The first press cooks, but only when both grill slots hold a bun. The next press resets, so
-    /// the lid can be opened again.
+    /// The first press cooks, but only when both grill slots hold a bun; a press before that does
+    /// nothing. The next press resets, so the lid can be opened again.
     /// </summary>
     public void StartCookingBase()
     {
@@ -889,7 +889,7 @@ public class CakeLevel : MonoBehaviour
 
         if (!machineStatus)
         {
-            machineStatus = true;
+            machineStatus = grill[0] && grill[1];
 
             if (grill[0] && grill[1])
             {

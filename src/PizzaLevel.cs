@@ -560,7 +560,7 @@ public class PizzaLevel : MonoBehaviour
 		else if(groupID == 1)
 		{
 			// Grilled pizza: dropped near a plate it moves there, near the dustbin it is thrown
-			// away and its plate is freed.
+			// away and its grill and plate are freed.
 			for(int i =0; i < Plate.Length; i++)
 			{
 				dist = curObj.getDistance(Plate[i]);
@@ -574,6 +574,7 @@ public class PizzaLevel : MonoBehaviour
 			if(dist < 1.5f)
 			{
 				resetPizza(curDragID, groupID);
+				grill[onGrillID[0] == curDragID ? 0 : 1] = false;
 				Destroy(curObj.gameObject);
 				Plate[curDragID].transform.GetChild(1).gameObject.SetActive(true);
 				PlateStatus[curDragID] = true;

@@ -574,7 +574,8 @@ public class churios : MonoBehaviour
         float dist2 = Vector3.Distance(fryerTempObj.transform.position, dustbin.transform.position);
         for (int f = 0; f < PlateOnTables.Length; f++)
         {
-            if (PlateOnTables[f].activeSelf)
+            // A plate still holding food takes no more until that food is served or binned.
+            if (PlateOnTables[f].activeSelf && !IsFoodOnPlate[f])
             {
 
                 fryerDist = Vector3.Distance(fryerTempObj.transform.position, PlateOnTables[f].transform.position);
@@ -624,7 +625,7 @@ public class churios : MonoBehaviour
 
         }
         // A drop on the dustbin throws away the fried food and empties the fryer without serving
-        // anything.
+        // anything; food already on a plate stays there.
         if (dist2 < hitValue)
         {
             for (int r = 0; r < FoodOnPlate.Length; r++)
@@ -632,8 +633,11 @@ public class churios : MonoBehaviour
                 settingsMngr.DropSnd();
                 IsFoodOnFryer = false;
                 fryer.EnableDrag(false);
-                FoodOnPlate[r].SetActive(false);
-                PlateOnTables[r].EnableDrag(false);
+                if (!IsFoodOnPlate[r])
+                {
+                    FoodOnPlate[r].SetActive(false);
+                    PlateOnTables[r].EnableDrag(false);
+                }
                 fryer.SetSprite(frynetSpr);
             }
         }
@@ -1033,6 +1037,7 @@ public class churios : MonoBehaviour
                 SauceInsideBowl[i].SetActive(false);
                 SauceHit[i].SetActive(false);
                 IsSauceOnTable[i] = false;
+                IsSauceFilled[i] = false;
             }
         }
         for (int j = 0; j < IsFoodOnPlate.Length; j++)
@@ -1043,7 +1048,6 @@ public class churios : MonoBehaviour
                 PlateOnTables[j].SetActive(false);
                 IsFoodOnPlate[j] = false;
                 IsPlateOnTable[j] = false;
-                break;
             }
         }
         if (CharPresentOnScreen[CharID])

@@ -185,4 +185,18 @@ public class CakeLevelTests
         Until(() => level.charPopup[0].activeSelf, 10);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void APressOfTheMachineButtonBeforeTheBunsAreInLetsTheLoadedBunsBake()
+    {
+        var level = Play(0);
+        Until(() => level.charPopup[0].activeSelf, 10);
+        level.StartCookingBase();
+        level.LidOpenClose();
+        for (int i = 0; i < 2; i++) Drag(level, level.baseBun, level.Lid);
+        level.LidOpenClose();
+        level.StartCookingBase();
+        Assert.True(level.Loader.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -302,4 +302,26 @@ public class ChurrosTests
         Drag(c.SauceBeginDrag, c.SauceOnDrag, c.SauceEndDrag, c.ketchups[1], c.SauceHit[1]);
         Assert.Equal(1, c.sauceID2);
     }
+
+    [Fact]
+    public void BinnedFryLeavesPlatedFoodAndTheNextLevelStartsWithEmptyPlatesAndSauceSlots()
+    {
+        Build();
+        Open(0);
+        var c = level;
+        MakeFood(0);
+        MakeFood(0); // plate 0 is full, so this fry waits in the fryer
+        Drag(c.Plate2TableBD, c.Plate2TableOD, c.Plate2TableED, c.foodPlate, c.tableclothOntable[1]);
+        Drag(c.Fryer2ServeBD, c.Fryer2ServeOD, c.Fryer2ServeED, c.fryer, c.dustbin);
+        Assert.True(c.FoodOnPlate[0].activeSelf);
+        Assert.True(c.IsFoodOnPlate[0]);
+        MakeSauce(0, 0);
+
+        c.TempNext();
+        Assert.All(c.IsPlateOnTable, Assert.False);
+        Open(0);
+        MakeSauce(0, 1);
+        Assert.Equal(1, c.sauceID);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -122,4 +122,23 @@ public class PizzaLevelTests
         Assert.Equal(0, lvl.target);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void ABinnedGrilledPizzaFreesItsGrill()
+    {
+        Engine.Reset();
+        var (lvl, _) = Scene();
+        lvl.targetMngr.startLevel(0);
+        var raw = lvl.Plate[0].transform.GetChild(1).gameObject;
+        for (int i = 0; i < 2; i++)
+        {
+            Drag(lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag, raw, lvl.cookHit);
+            Engine.Run(5.1f);
+            Assert.Equal(1, lvl.CookParent[0].transform.childCount); // each bakes on grill 0
+            Drag(lvl.beginPizzaDrag, lvl.dragPizza, lvl.EndPizzaDrag, lvl.CookParent[0].transform.GetChild(0).gameObject, lvl.Dustbin);
+            Engine.Frame();
+            Assert.True(raw.activeSelf);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
 }
