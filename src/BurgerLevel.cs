@@ -573,8 +573,8 @@ public class BurgerLevel : MonoBehaviour {
 			}
 
 
-			// Placing sauce is the last tutorial step, so guide mode ends here.
-			if (isGuideMode) {
+			// Placing sauce on the bunned burger is the last tutorial step, so guide mode ends here.
+			if (isGuideMode && isBun [n]) {
 				hand.arrowhandAnim (BurObjHand, characters[0], 1.5f);
 				isGuideMode = false;
 			}
@@ -964,10 +964,12 @@ characters [n].SetSprite(charSpr [randCharSprArr[charCount]], 100f,true);
 			tableCoin [charID].SetActive (true);
 			settingsMngr.RevealSnd ();
 
-			// Seat 1 is released once after the first customer at seat 0 is served.
+			// Seat 1 is released once after the first customer at seat 0 is served, unless a
+			// customer sits there.
 			if (charID == 0 && isFirstCharacter == false) {
 				isFirstCharacter = true;
-				charOnScreen [1] = -1;
+				if (charOnScreen [1] != 1)
+					charOnScreen [1] = -1;
 			}
 		} else {
 			// A wrong burger gets no penalty here. The hand just points the player to the bin.

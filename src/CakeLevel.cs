@@ -1392,8 +1392,10 @@ public class CakeLevel : MonoBehaviour
             if (charID == 0 && !isFirstCharacter)
             {
                 isFirstCharacter = true;
-                // After the first guided cake, seat 1 is freed so the drink customer can arrive.
-                charOnScreen[1] = -1;
+                // After the first guided cake, seat 1 is freed so the drink customer can arrive,
+                // unless a customer already sits there.
+                if (charOnScreen[1] != 1)
+                    charOnScreen[1] = -1;
             }
 
             settingsMngr.RevealSnd();

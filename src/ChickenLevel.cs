@@ -668,13 +668,14 @@ public class ChickenLevel : MonoBehaviour {
                 Order2[2] = topping3;
             }
         }
-        // During guide mode the first customer always orders item 0 and, after that, the second
-        // always orders item 1 first, so the guide hand can point at a fixed button.
-        if (!isFirstCharacter)
+        // During guide mode the first customer (seat 0) always orders item 0 and, after that, the
+        // second (seat 1) always orders item 1 first, so the guide hand can point at a fixed
+        // button. Each is set only when its own seat's popup shows.
+        if (!isFirstCharacter && n == 0)
         {
             Order1[0] = 0;
         }
-        else if (!isSecondCharacter)
+        else if (isFirstCharacter && !isSecondCharacter && n == 1)
         {
             Order2[0] = 1;
         }
@@ -696,9 +697,9 @@ public class ChickenLevel : MonoBehaviour {
 		curCharPopup [n].SetActive (true);
 
 		if (isGuideMode){		
-			if (!isFirstCharacter) {			
+			if (!isFirstCharacter && n == 0) {			
 				hand.arrowhandAnim (ToppingsBtn [Order1 [0]], CookParent [0]);
-			} else if(!isSecondCharacter){
+			} else if(isFirstCharacter && !isSecondCharacter && n == 1){
 				hand.arrowhandAnim (ToppingsBtn [Order2 [0]], CookParent [0]);
 			}
 		} 
@@ -792,8 +793,9 @@ public class ChickenLevel : MonoBehaviour {
 				if (!isFirstCharacter) {
 					isFirstCharacter = true;
 					// Finishing the first guided customer frees the other slot so reEnter can
-					// bring the second guided customer in.
-					charOnScreen [1] = -1;
+					// bring the second guided customer in, unless a customer is already there.
+					if (charOnScreen [1] != 1)
+						charOnScreen [1] = -1;
 				}
 			} else if (charID == 1) {
 				if(!isSecondCharacter){

@@ -346,6 +346,7 @@ public class JuiceLevel : MonoBehaviour {
         else
         {
             isMixing = false;
+            mixer.SetPosition(posX, mixer.GetPosition().y, mixer.GetPosition().z);
             settingsMngr.StopSounds();
             dragItems[10].SetActive(true);
             ItemsOnJar[10].SetActive(false);
@@ -484,12 +485,14 @@ public class JuiceLevel : MonoBehaviour {
                 characters[n].PlayRewardParticle();
                 resetGlass(curDragID);
                 tableCoin[n].SetActive(true);
-                // Guide mode ends after the first successful serve to customer 0.
+                // Guide mode ends after the first successful serve to customer 0. Slot 1 is freed
+                // then unless a customer is in it.
                 isGuideMode = false;
                 if (n == 0 && !isFirstCharacter)
                 {
                     isFirstCharacter = true;
-                    charOnScreen[1] = -1;
+                    if (charOnScreen[1] != 1)
+                        charOnScreen[1] = -1;
                 }
 
             }
@@ -790,12 +793,13 @@ public class JuiceLevel : MonoBehaviour {
         }
         else
         {
-                // Dropping the jar near the bin throws the mix away and resets every ingredient
-                // flag.
+                // Dropping the jar near the bin throws the mix away, stops a mix in progress and
+                // resets every ingredient flag.
                 dist = jar.getDistance(Dustbin);
             if (dist < 1.5f)
             {
                 settingsMngr.PlayAtOnce(1);
+                CancelInvoke("stopMixing");
                 resetJar();
             }
         }

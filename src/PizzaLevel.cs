@@ -447,7 +447,7 @@ public class PizzaLevel : MonoBehaviour
 			}
 		}
 		// Sauces only count once the pizza is cooked and back on a plate; the sauce goes into the
-		// design of the pizza on that plate, chosen by onPlateID.
+		// design of the pizza on that plate, chosen by onPlateID, unless it is already there.
 		if(tempID == 9 || tempID == 10)
 		{
 			if(isCooked[n] == true && PlateStatus[n] == true)
@@ -459,7 +459,7 @@ public class PizzaLevel : MonoBehaviour
 					SauceTopping[n].PlayRewardParticle();
 					if(onPlateID[0] == 0)
 					{
-						if(toppingCount[0] < MaxTopping)
+						if(toppingCount[0] < MaxTopping && System.Array.IndexOf(pizzaDesign1, tempID) < 0)
 						{
 							pizzaDesign1[toppingCount[0]] = tempID;
 							toppingCount[0]++;
@@ -467,7 +467,7 @@ public class PizzaLevel : MonoBehaviour
 					}
 					else if(onPlateID[0] == 1)
 					{
-						if(toppingCount[1] < MaxTopping)
+						if(toppingCount[1] < MaxTopping && System.Array.IndexOf(pizzaDesign2, tempID) < 0)
 						{
 							pizzaDesign2[toppingCount[1]] = tempID;
 							toppingCount[1]++;
@@ -488,7 +488,7 @@ public class PizzaLevel : MonoBehaviour
 					SauceTopping[n].PlayRewardParticle();
 					if(onPlateID[1] == 0)
 					{
-						if(toppingCount[0] < MaxTopping)
+						if(toppingCount[0] < MaxTopping && System.Array.IndexOf(pizzaDesign1, tempID) < 0)
 						{
 							pizzaDesign1[toppingCount[0]] = tempID;
 							toppingCount[0]++;
@@ -496,7 +496,7 @@ public class PizzaLevel : MonoBehaviour
 					}
 					else if(onPlateID[1] == 1)
 					{
-						if(toppingCount[1] < MaxTopping)
+						if(toppingCount[1] < MaxTopping && System.Array.IndexOf(pizzaDesign2, tempID) < 0)
 						{
 							pizzaDesign2[toppingCount[1]] = tempID;
 							toppingCount[1]++;
@@ -1036,7 +1036,9 @@ public class PizzaLevel : MonoBehaviour
 				if(!isFirstCharacter)
 				{
 					isFirstCharacter = true;
-					charOnScreen[1] = -1;
+					// Seat 1 is freed for the next customer unless one already sits there.
+					if(charOnScreen[1] != 1)
+						charOnScreen[1] = -1;
 				}		
 			}
 		}

@@ -338,10 +338,11 @@ public class PopCornLevel : MonoBehaviour
                     Tick1[i].SetActive(false);
                     tableCoin[n].SetActive(true);
                     
+                    // Seat 1 is freed for the next customer unless one already sits there.
                     if (n == 0 && !isFirstCharacter)
                     {
                         isFirstCharacter = true;
-                        charOnScreen[1] = -1;
+                        if (charOnScreen[1] != 1) charOnScreen[1] = -1;
                     }
                 }
             }
