@@ -586,9 +586,9 @@ public class ChickenLevel : MonoBehaviour {
 			if (target < curTarget) {
 				charOnScreen [rand] = 1;
 				moveCharToScreen (rand);
-				// Once the second guided customer is served, slot 0 is brought back one time only;
-				// isOneMove stops this from repeating.
-				if (isSecondCharacter && n == 1 && !isOneMove) {
+				// Once the second guided customer is served, slot 0 is brought back one time only,
+				// unless a customer still sits there; isOneMove stops this from repeating.
+				if (isSecondCharacter && n == 1 && !isOneMove && charOnScreen [0] != 1) {
 					isOneMove = true;
 					charOnScreen [0] = 1;
 					moveCharToScreen (0);
@@ -800,7 +800,8 @@ public class ChickenLevel : MonoBehaviour {
 			} else if (charID == 1) {
 				if(!isSecondCharacter){
 					isSecondCharacter = true;										
-					charOnScreen [0] = -1;
+					if (charOnScreen [0] != 1)
+						charOnScreen [0] = -1;
 				}
 			}
 

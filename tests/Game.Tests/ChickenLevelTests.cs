@@ -206,4 +206,17 @@ public class ChickenLevelTests
         foreach (int id in new[] { 2, 3 }) Drag(level.beginItemsDrag, level.onDragItems, level.EndDragItems, items[id], level.Dustbin);
         Assert.Same(own, items[3].GetSprite());
     }
+
+    [Fact]
+    public void TheFirstCustomerKeepsWaitingWhenTheSecondSeatIsServedFirst()
+    {
+        var level = Play(0);
+        Until(() => level.charPopup[0].activeSelf && level.charPopup[1].activeSelf, 20);
+        var at = level.characters[0].GetPosition();
+        Serve(level, 1, level.Order2[0]);
+        for (int i = 0; i < 250; i++, Engine.Frame()) Assert.Equal(at, level.characters[0].GetPosition());
+        Serve(level, 0, level.Order1[0]);
+        Assert.True(level.tableCoin[0].activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
