@@ -124,12 +124,12 @@ public class CleanControl : MonoBehaviour
             {
                 for (int i=0;i<dust.Length; i++)
                 {
-                    if (dust[i].getAlpha() >0)
+                    if (rub[curID] && dust[i].getAlpha() >0)
                     {
                         dist = curObjHit.getDistance(dust[i]);
                         if (dist < 1.5f)
                         {
-                            if (cleanParticles[curID] != null)
+                            if (cleanParticles.Length > 0 && cleanParticles[curID] != null)
                             {
                                 cleanParticles[curID].Emit(3);
                             }
@@ -140,7 +140,7 @@ public class CleanControl : MonoBehaviour
                             scaleVal = 1 - scaleVal;
                             bar.transform.localScale = new Vector3(scaleVal, 1, 1);
                         }
-                        // Checked for every patch still visible, touched or not.
+                        // Checked for every patch still visible, touched or not, until the step ends.
                         ProgressEndCheck();
                     }
                 }

@@ -310,6 +310,21 @@ public class CleaningTests
     }
 
     [Fact]
+    public void BrushWithoutParticlesOverPatchesLyingTogetherEndsOnlyItsStep()
+    {
+        var c = Scene(0, "01");
+        int done = 0;
+        c.OnComplete.AddListener(() => done++);
+        c.cleanParticles = new ParticleSystem[0];
+        foreach (var d in c.dust) d.SetPosition(c.dust[0]);
+        c.dust[0].setAlpha(0.985f); // one patch a little lighter
+        c.cleanObjs[0].transform.position = new Vector3(1, -1, 100); // the brush rests by the dust
+        Brush(c);
+        Assert.True(c.cleanObjs[1].activeSelf);
+        Assert.Equal(0, done);
+    }
+
+    [Fact]
     public void ASceneWhoseOnlyStepIsToolOneStarts()
     {
         var c = Scene(0, "1");
