@@ -140,7 +140,7 @@ public class CleanControl : MonoBehaviour
                             scaleVal = 1 - scaleVal;
                             bar.transform.localScale = new Vector3(scaleVal, 1, 1);
                         }
-                        // Checked for every patch still visible, touched or not, until the step ends.
+                        // Checked for every visible patch, touched or not, until the step ends.
                         ProgressEndCheck();
                     }
                 }

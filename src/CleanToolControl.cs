@@ -86,11 +86,11 @@ public class CleanToolControl : MonoBehaviour
     {
         curObj.getMousePosition();
         // Dust is only cleared for cleanId 0 dragged by an object named "0".
-        if(cleanId == 0 && curID == 0 && curStep == 0)
+        if(cleanId == 0 && curID == 0)
         {
             for (int i = 0; i < dust.Length; i++)
             {
-                if (dust[i].getAlpha() > 0)
+                if (curStep == 0 && dust[i].getAlpha() > 0)
                 {
                     dist = curObjHit.getDistance(dust[i]);
                     if (dist < 1.5f)

@@ -426,7 +426,7 @@ public class CleaningManager : MonoBehaviour
             {
                 for (int i = 0; i < dust1.Length; i++)
                 {
-                    if (dust1[i].getAlpha() > 0)
+                    if (rub[curID] && dust1[i].getAlpha() > 0)
                     {
 
                         dist = curObj.getDistance(dust1[i]);
@@ -443,7 +443,7 @@ public class CleaningManager : MonoBehaviour
                             scaleVal = 1f - scaleVal;
                             bar.transform.localScale = new Vector3(scaleVal, 1f, 1f);
                         }
-                        // This runs for every still-visible piece, whether or not it is in range.
+                        // This runs for every still-visible piece, in range or not, until the step ends.
                         ProgressEndCheck();
                     }
                 }
@@ -453,7 +453,7 @@ public class CleaningManager : MonoBehaviour
             {
                 for (int i = 0; i < dust1.Length; i++)
                 {
-                    if (dust1[i].getAlpha() > 0)
+                    if (rub[curID] && dust1[i].getAlpha() > 0)
                     {
                         dist = curObj.getDistance(dust1[i]);
                         if (dist < 0.5f)
@@ -478,7 +478,7 @@ public class CleaningManager : MonoBehaviour
                 
                 for(int i = 0; i < dummy.Length; i++)
                 {
-                    if(dummy[i].getAlpha() < 1)
+                    if(rub[curID] && dummy[i].getAlpha() < 1)
                     {
                         dist = curObj.getDistance(dummy[i]);
                         if (dist < 3.5f)

@@ -148,6 +148,22 @@ public class CleaningTests
     }
 
     [Fact]
+    public void ShowerOverPiecesLyingTogetherEndsOnlyItsStep()
+    {
+        var m = Stage("01");
+        int cleaned = 0;
+        UnityEventTools.AddPersistentListener(m.onCompleteCleaning, () => cleaned++);
+        for (int i = 0; i < 3; i++) Drop(m, m.DragObjects[i], m.DragHit[i < 2 ? 0 : 1].transform.position);
+        m.dust1[1].SetPosition(m.dust1[0]);
+        m.dust1[1].setAlpha(0.9925f); // a little lighter
+        m.CleanObjects[0].transform.position = new Vector3(1, -1, 100); // the shower rests by the dust
+        Clean(m, m.CleanObjects[0]);
+        Assert.Equal(1, m.showerMode);
+        Assert.True(m.CleanObjects[1].activeSelf);
+        Assert.Equal(0, cleaned);
+    }
+
+    [Fact]
     public void ItemOffItsTargetOrOnAnotherGroupsTargetGoesBack()
     {
         var m = Stage("01");
@@ -384,6 +400,9 @@ public class CleaningTests
         var t = ToolScene(out var p, out _);
         int done = 0;
         t.OnComplete.AddListener(() => done++);
+        foreach (var d in p.dust) d.SetPosition(p.dust[0]);
+        p.dust[0].setAlpha(0.985f); // one piece a little lighter
+        t.transform.position = new Vector3(1, -1, 100); // the tool rests by the dust
         var start = t.transform.position;
 
         t.BeginDrag();
