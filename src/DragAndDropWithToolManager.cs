@@ -142,7 +142,7 @@ public class DragAndDropWithToolManager: MonoBehaviour
 					if(dist < 0.5f)
 					{
 						isCatched = true;
-						if(!isFirst)
+						if(!isFirst && TutorialMode && HandArrow!=null)
 						{
 							isFirst = true;
 							// After the first pickup, the hint moves on to point from the item to
@@ -169,7 +169,10 @@ public class DragAndDropWithToolManager: MonoBehaviour
 			dist = hitObjOnTool.getDistance(DragHit[0]);
 			if(dist < 1.5f)
 			{
-				HandArrow.SetActive(false);
+				if(HandArrow!=null)
+				{
+					HandArrow.SetActive(false);
+				}
 				isCatched = false;
 				curObj.SetPosition(Pos);
 				hitObjOnTool.SetActive(false);

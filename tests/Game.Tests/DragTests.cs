@@ -125,7 +125,7 @@ public class DragTests
     }
 
     /// <summary>A tool (with the image it carries as a child), two items, one target and two end slots.</summary>
-    DragAndDropWithToolManager ToolCarry()
+    DragAndDropWithToolManager ToolCarry(bool tutorial = true)
     {
         Engine.Reset();
         TestKit.Sound();
@@ -139,6 +139,7 @@ public class DragTests
         m.ItemSeparator = new[] { "2" };
         m.HandArrow = O("Hand", 0, 0, false);
         m.StarParticle = TestKit.Particle("Stars");
+        m.TutorialMode = tutorial;
         UnityEventTools.AddPersistentListener(m.onCompleteDrag, () => completed++);
         Engine.Frame();
         return m;
@@ -200,6 +201,21 @@ public class DragTests
         Assert.Equal("Fruit0", m.DragEndObjects[0].GetSprite().name);
         Assert.Equal(1, m.CompletedItems);
         Assert.Equal(0, completed);
+    }
+
+    [Fact]
+    public void ToolCarry_WithTheTutorialOffOrNoHandThePickupShowsNoHintAndTheItemsGoIn()
+    {
+        var m = ToolCarry(tutorial: false);
+        m.beginDragTool(m.DragTool);
+        Over(m.DragObjects[0], m.onDragTool);
+        Assert.False(m.HandArrow.activeSelf);
+
+        m = ToolCarry();
+        m.HandArrow = null; // none set in the scene
+        Carry(m, m.DragObjects[0], m.DragHit[0]);
+        Carry(m, m.DragObjects[1], m.DragHit[0]);
+        Assert.Equal(1, completed);
     }
 
     /// <summary>A tool whose ObjManager names it and its hit point, three items, the drop place and three slots.</summary>
