@@ -175,6 +175,11 @@ public class DressupTests
         d.ShowPanel3Props(-2);
         Assert.Equal("3", slots[0].name);
         Assert.True(slots[1].activeSelf);
+
+        d.p3Groups[0] = "3"; // the hair's props on one page
+        d.ShowPanel3Props(0);
+        Assert.False(d.p3BtnDown.activeSelf);
+        Assert.False(d.p3BtnUp.activeSelf);
     }
 
     [Fact]
