@@ -81,8 +81,8 @@ public class EyeBlinkControl : MonoBehaviour
         myImg.gameObject.SetSprite(curSprs[0], 100f, true);
         yield return new WaitForSeconds(0.05f);
         myImg.enabled = false;
-        // The coroutine restarts itself; it keeps blinking until the object is disabled, which
-        // stops its coroutines.
+        // The coroutine restarts itself; it keeps blinking until the object or this script is
+        // disabled, which stops its coroutines.
         StartCoroutine(StartEyeBlink(Random.Range(2f, 3f)));
     }
 
@@ -102,6 +102,7 @@ public class EyeBlinkControl : MonoBehaviour
         {
             myImg.enabled = false;
             CancelInvoke("StartEyeBlink");
+            StopAllCoroutines();
         }
     }
 }

@@ -9,7 +9,7 @@ public class HomeManager : MonoBehaviour
     void Start()
     {
         settingMngr = GameObject.Find("SettingPanel").GetComponent<SettingsManager>();
-        // Title is used after this check without one, so it must be assigned.
+        // Title may be left unassigned, so each use checks it.
         if (Title != null)
         {
             // Scaled to zero so the intro pop-up grows it from nothing.
@@ -18,7 +18,10 @@ public class HomeManager : MonoBehaviour
         Invoke("AnimateIntro", 0.3f);
         // posY is read once; the bob in Update swings 0.5 units either side of it about every 3.14
         // s.
-        posY = Title.GetPosition().y;
+        if (Title != null)
+        {
+            posY = Title.GetPosition().y;
+        }
     }
 
     void AnimateIntro()

@@ -28,6 +28,7 @@ public class TargetManager : MonoBehaviour {
 
         if (IsTestMode)
         {
+            PlayerPrefs.SetInt(levelMode + 1, 1);
             PlayerPrefs.SetString(levelMode, "111111");
         }
 
