@@ -95,7 +95,8 @@ public class CleanToolControl : MonoBehaviour
                     dist = curObjHit.getDistance(dust[i]);
                     if (dist < 1.5f)
                     {
-                        cleanParticle.Emit(3);
+                        if (cleanParticle != null)
+                            cleanParticle.Emit(3);
                         // Each frame in range removes 0.01 alpha, so a full piece takes 100
                         // frames, while 3 particles are emitted.
                         dust[i].setAlpha(dust[i].getAlpha() - 0.01f);

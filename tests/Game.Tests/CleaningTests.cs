@@ -420,6 +420,18 @@ public class CleaningTests
     }
 
     [Fact]
+    public void ToolWithoutParticlesStillWipesTheDust()
+    {
+        var t = ToolScene(out var p, out _);
+        int done = 0;
+        t.OnComplete.AddListener(() => done++);
+        t.cleanParticle = null;
+        t.BeginDrag();
+        Scrub(t.onDrag, p.dust, () => done > 0);
+        Assert.Equal(1, done);
+    }
+
+    [Fact]
     public void FingerOverSeveralPastesFiresOnCompleteOnce()
     {
         var t = ToolScene(out var p, out _);
