@@ -443,7 +443,7 @@ public class CleaningManager : MonoBehaviour
                             scaleVal = 1f - scaleVal;
                             bar.transform.localScale = new Vector3(scaleVal, 1f, 1f);
                         }
-                        // This runs for every still-visible piece, in range or not, until the step ends.
+                        // Runs for each visible piece, in range or not, until the step ends.
                         ProgressEndCheck();
                     }
                 }
