@@ -28,7 +28,6 @@ public class TargetManager : MonoBehaviour {
 
         if (IsTestMode)
         {
-            PlayerPrefs.SetInt(levelMode + 1, 1);
             PlayerPrefs.SetString(levelMode, "111111");
         }
 
