@@ -13,8 +13,8 @@ public class HeyzapAdNetwork : IAdNetwork, IAdNetworkInit, IInterstitialAd, IRew
 	public string Identifier { get { return "Heyzap"; } }
 
 	/// <summary>
-	/// Clears only this adapter's own events. Wrappers already attached to the handler keep
-	/// referencing this object until they fire once.
+	/// Clears only this adapter's own events. Wrappers attached to the handler keep referencing
+	/// this object for as long as the handler lives.
 	/// </summary>
 	~HeyzapAdNetwork()
 	{
@@ -71,23 +71,18 @@ public class HeyzapAdNetwork : IAdNetwork, IAdNetworkInit, IInterstitialAd, IRew
 	{
 		if (Check())
 		{
-			// Declared before assignment so each lambda can refer to itself and remove itself
-			// after its first call.
+			// Declared before assignment, as in the other Subscribe methods.
 			Action<string> onBannerError = null;
 			Action<string> onBannerLoaded = null;
-			// One-shot forwarding: the wrapper detaches after the first event, so only the first
-			// banner error and first banner load after binding reach OnBannerAdError and
-			// OnBannerAdLoaded. Later events are not forwarded, because subscription happens only
-			// once in Check.
+			// The wrappers stay attached, so every banner error and banner load after binding
+			// reaches OnBannerAdError and OnBannerAdLoaded. Subscription happens only once in Check.
 			onBannerError = (mssg) =>
 			{
 				if (OnBannerAdError != null) OnBannerAdError(mssg);
-				_handler.OnBannerAdError -= onBannerError;
 			};
 			onBannerLoaded = (mssg) =>
 			{
 				if (OnBannerAdLoaded != null) OnBannerAdLoaded(mssg);
-				_handler.OnBannerAdLoaded -= onBannerLoaded;
 			};
 			_handler.OnBannerAdError += onBannerError;
 			_handler.OnBannerAdLoaded += onBannerLoaded;
@@ -180,8 +175,7 @@ public class HeyzapAdNetwork : IAdNetwork, IAdNetworkInit, IInterstitialAd, IRew
 	}
 
 	/// <summary>
-	/// As with banners, each interstitial event is forwarded once and then detached; a second show
-	/// or fetch after the first of each kind raises nothing here.
+	/// As with banners, every interstitial event is forwarded, for each show or fetch.
 	/// </summary>
 	private void SubscribeInterstitialEvents()
 	{
@@ -196,27 +190,22 @@ public class HeyzapAdNetwork : IAdNetwork, IAdNetworkInit, IInterstitialAd, IRew
 			onInterstitialAdAvailable = (mssg) =>
 			{
 				if (OnInterstitialAdAvailable != null) OnInterstitialAdAvailable(mssg);
-				_handler.OnInterstitialAdAvailable -= onInterstitialAdAvailable;
 			};
 			onInterstitialAdFetchFailed = (mssg) =>
 			{
 				if (OnInterstitialAdFetchFailed != null) OnInterstitialAdFetchFailed(mssg);
-				_handler.OnInterstitialAdFetchFailed -= onInterstitialAdFetchFailed;
 			};
 			onInterstitialAdHide = (mssg) =>
 			{
 				if (OnInterstitialAdHide != null) OnInterstitialAdHide(mssg);
-				_handler.OnInterstitialAdHide -= onInterstitialAdHide;
 			};
 			onInterstitialAdShow = (mssg) =>
 			{
 				if (OnInterstitialAdShow != null) OnInterstitialAdShow(mssg);
-				_handler.OnInterstitialAdShow -= onInterstitialAdShow;
 			};
 			onInterstitialAdShowFailed = (mssg) =>
 			{
 				if (OnInterstitialAdShowFailed != null) OnInterstitialAdShowFailed(mssg);
-				_handler.OnInterstitialAdShowFailed -= onInterstitialAdShowFailed;
 			};
 
 			_handler.OnInterstitialAdAvailable += onInterstitialAdAvailable;
@@ -311,7 +300,7 @@ public class HeyzapAdNetwork : IAdNetwork, IAdNetworkInit, IInterstitialAd, IRew
 	}
 
 	/// <summary>
-	/// Same one-shot pattern for rewarded video. The handler's incomplete result event has no
+	/// Same forwarding for rewarded video. The handler's incomplete result event has no
 	/// counterpart here and is never forwarded.
 	/// </summary>
 	private void SubscribeRewardedVideoEvents()
@@ -328,32 +317,26 @@ public class HeyzapAdNetwork : IAdNetwork, IAdNetworkInit, IInterstitialAd, IRew
 			onRewardedVideoAdAvailable = (mssg) =>
 			{
 				if (OnRewardedVideoAdAvailable != null) OnRewardedVideoAdAvailable(mssg);
-				_handler.OnRewardedVideoAdAvailable -= onRewardedVideoAdAvailable;
 			};
 			onRewardedVideoAdFetchFailed = (mssg) =>
 			{
 				if (OnRewardedVideoAdFetchFailed != null) OnRewardedVideoAdFetchFailed(mssg);
-				_handler.OnRewardedVideoAdFetchFailed -= onRewardedVideoAdFetchFailed;
 			};
 			onRewardedVideoAdHide = (mssg) =>
 			{
 				if (OnRewardedVideoAdHide != null) OnRewardedVideoAdHide(mssg);
-				_handler.OnRewardedVideoAdHide -= onRewardedVideoAdHide;
 			};
 			onRewardedVideoAdResultComplete = (mssg) =>
 			{
 				if (OnRewardedVideoAdResultComplete != null) OnRewardedVideoAdResultComplete(mssg);
-				_handler.OnRewardedVideoAdResultComplete -= onRewardedVideoAdResultComplete;
 			};
 			onRewardedVideoAdShow = (mssg) =>
 			{
 				if (OnRewardedVideoAdShow != null) OnRewardedVideoAdShow(mssg);
-				_handler.OnRewardedVideoAdShow -= onRewardedVideoAdShow;
 			};
 			onRewardedVideoAdShowFailed = (mssg) =>
 			{
 				if (OnRewardedVideoAdShowFailed != null) OnRewardedVideoAdShowFailed(mssg);
-				_handler.OnRewardedVideoAdShowFailed -= onRewardedVideoAdShowFailed;
 			};
 
 			_handler.OnRewardedVideoAdAvailable += onRewardedVideoAdAvailable;

@@ -106,7 +106,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void AdNetworkFactoryGivesHeyzapThatStartsTheSdkAndForwardsTheFirstEventOfEachKind()
+    public void AdNetworkFactoryGivesHeyzapThatStartsTheSdkAndForwardsEveryEvent()
     {
         New<HeyzapHandler>();
         var network = Assert.IsType<HeyzapAdNetwork>(new AdNetworkFactory().GetService("default"));
@@ -126,12 +126,12 @@ public class AdsTests
         network.ShowInterstitialAd("level"); // nothing fetched for that tag
         network.PreloadInterstitialAd("level");
         Assert.True(network.IsInterstitialAdAvailable("level"));
-        network.ShowInterstitialAd("level"); // these events are not forwarded twice
-        network.PreloadRewardedVideoAd();
-        network.ShowRewardedVideoAds();
+        network.ShowInterstitialAd("level"); // a second interstitial is forwarded too
+        for (int i = 0; i < 2; i++) { network.PreloadRewardedVideoAd(); network.ShowRewardedVideoAds(); }
         network.ShowBannerAd();
 
-        Assert.Equal(new[] { "available default", "show default", "hide default", "failed level", "reward default", "banner default" }, seen);
+        Assert.Equal(new[] { "available default", "show default", "hide default", "failed level", "available level", "show level",
+            "hide level", "reward default", "reward default", "banner default" }, seen);
         Assert.False(network.IsRewardedVideoAvailable());
     }
 
