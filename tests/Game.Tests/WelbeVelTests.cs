@@ -460,7 +460,7 @@ public class WelbeVelTests
     }
 
     [Fact]
-    public void FactoryDefaultTakesFirstOtherTakesLastAndNullIsTheFallback()
+    public void FactoryDefaultTakesFirstAKeyItselfOtherTakesLastAndNullIsTheFallback()
     {
         var factory = new SampleServiceFactory();
         var options = factory.Types.Keys.Where(k => k != "nullsampleservice").ToList();
@@ -468,7 +468,8 @@ public class WelbeVelTests
 
         Assert.Equal(options[0], factory.GetService("default").GetType().Name.ToLower());
         Assert.Equal(options[0], factory.GetService("").GetType().Name.ToLower());
-        Assert.Equal(options[^1], factory.GetService("alphasampleservice").GetType().Name.ToLower());
+        foreach (var key in options) Assert.Equal(key, factory.GetService(key).GetType().Name.ToLower());
+        Assert.Equal(options[^1], factory.GetService("gamma").GetType().Name.ToLower());
         Assert.Throws<NullReferenceException>(() => factory.GetService(null));
 
         Assert.IsType<NullAdHandler>(new AdHandlerFactory().GetService("anything")); // only the null option

@@ -47,7 +47,7 @@ namespace WelbeVel.Ads.Api
 
         public void ShowRewardedVideoAd(string tag, Action onSucces, Action onClosed, Action onFailed)
         {
-            _adHandler.ShowRewardedVideoAd(onSucces, onClosed, onFailed);
+            _adHandler.ShowRewardedVideoAd(tag, onSucces, onClosed, onFailed);
         }
 
         public void ShowBannerAd()

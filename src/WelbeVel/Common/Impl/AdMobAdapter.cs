@@ -53,8 +53,8 @@ namespace WelbeVel.Common.Impl
             if (nonNullOptions > 1)
             {
                 // description must not be null, since Equals is called on it. "default" and ""
-                // stop at the first non-null key in _types order. Any other description keeps the
-                // last non-null key the loop reaches.
+                // stop at the first non-null key in _types order, and a key stops at itself. Any
+                // other description keeps the last non-null key the loop reaches.
                 bool useDefault = description.Equals(GetDefaultIdentifier()) || description == string.Empty;
 
                 foreach (string desc in _types.Keys)
@@ -71,7 +71,7 @@ namespace WelbeVel.Common.Impl
                             result = Get(desc);
                         }
 
-                        if (useDefault)
+                        if (useDefault || desc.Equals(description))
                         {
                             break;
                         }
