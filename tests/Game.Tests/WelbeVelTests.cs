@@ -157,6 +157,23 @@ public class WelbeVelTests
         Assert.Equal(0, InterstitialsShown);
     }
 
+    [Fact]
+    public void LoadingScreenFinishesWhileTheGameIsPaused()
+    {
+        Engine.SetScenes("Menu", "Kitchen");
+        var s = LoadingScreenInScene();
+        Time.timeScale = 0;
+
+        WelbeVelManager.LoadingScreenHandler.LoadSceneAndShowLoadingScreen("Kitchen", true);
+        Engine.Run(3f);
+        Assert.Equal("Kitchen", SceneManager.GetActiveScene().name);
+        Assert.False(s.canvas.activeSelf || s.blackOverlay.activeSelf);
+
+        WelbeVelManager.LoadingScreenHandler.ShowFakeLoadingScreen(1f, false);
+        Engine.Run(2f);
+        Assert.False(s.canvas.activeSelf);
+    }
+
     [Theory]
     [InlineData(null, 1)]
     [InlineData(0, 1)]

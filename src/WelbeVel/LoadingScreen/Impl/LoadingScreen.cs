@@ -200,7 +200,7 @@ namespace WelbeVel.LoadingScreen.Impl {
             }
 
             while (! isDone) {
-                counter += Time.deltaTime;
+                counter += Time.unscaledDeltaTime;
                 _currentProgress = (counter / duration) * 100;
                 // Strictly greater, so the loop runs at least one frame past duration. Progress is
                 // then forced to 100.
@@ -213,12 +213,12 @@ namespace WelbeVel.LoadingScreen.Impl {
         }
 
         /// <summary>
-        /// Counts scaled Time.deltaTime, so it never finishes while Time.timeScale is 0.
+        /// Counts Time.unscaledDeltaTime, so it also finishes while Time.timeScale is 0.
         /// </summary>
         private IEnumerator Wait(float waitTime) {
             float counter = 0;
             while (counter < waitTime) {
-                counter += Time.deltaTime;
+                counter += Time.unscaledDeltaTime;
                 yield return 0;
             }
         }
@@ -245,7 +245,7 @@ namespace WelbeVel.LoadingScreen.Impl {
 
 
             while (counter < _adTimeOut) {
-                counter += Time.deltaTime;
+                counter += Time.unscaledDeltaTime;
                 yield return 0;
             }
         }       
