@@ -164,7 +164,7 @@ public class HeyzapTest : MonoBehaviour
     /// <summary>
     /// Only the button listeners are removed here; handler event subscriptions from Start remain.
     /// </summary>
-    private void OnDisable()
+    private void OnDestroy()
     {
         if (_showInterstitialButton != null)
         {

@@ -171,6 +171,8 @@ public class AdsTests
             f.SetValue(screen, New<Button>());
         go.SetActive(true);
         Engine.Frame();
+        go.SetActive(false); // the panel is closed and opened again
+        go.SetActive(true);
         void Click(string button) => ((Button)fields[button].GetValue(screen)).onClick.Invoke();
 
         Click("_preloadInterstitialButton");
