@@ -21,7 +21,8 @@ public class VideoAdHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// If no ad is loaded, cb is dropped and a load is requested; the caller has to retry.
+    /// If no ad is loaded, cb is dropped and a load is requested, once the mediation handler
+    /// exists; the caller has to retry.
     /// </summary>
     public void ShowRewardVideo(Action cb)
     {
@@ -29,7 +30,7 @@ public class VideoAdHandler : MonoBehaviour
         {
             ShowRewardVideo(cb, null, null);
         }
-        else
+        else if (CG_MediationHandler.Instance != null)
         {
             //If not available, we just request new one
             CG_MediationHandler.Instance.RequestRewardBasedVideo();
@@ -58,7 +59,7 @@ public class VideoAdHandler : MonoBehaviour
             if (onStart != null)
                 startCallback = onStart;
         }
-        else
+        else if (CG_MediationHandler.Instance != null)
         {
             //If not available, request new one.
             CG_MediationHandler.Instance.RequestRewardBasedVideo();
@@ -72,6 +73,8 @@ public class VideoAdHandler : MonoBehaviour
         // Starts loading the next video as soon as this one closes, so IsRewardedVideoAvailable
         // can become true again.
         CG_MediationHandler.Instance.RequestRewardBasedVideo();
+        // A video closed before its reward fails; after a reward the callbacks are already cleared.
+        OnVideoFailed(null);
 
         Debug.Log("VideAdhandler: -OnVideoCompleted");
     }

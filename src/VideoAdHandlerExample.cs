@@ -3,7 +3,7 @@ using UnityEngine;
 using GoogleMobileAds.Api;
 
 /// <summary>
-/// Static variant of VideoAdHandler that doesn't check whether an ad is loaded before showing.
+/// Static variant of VideoAdHandler whose three-argument show does nothing while no ad is loaded.
 /// </summary>
 public class VideoAdHandlerExample : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class VideoAdHandlerExample : MonoBehaviour
         {
             ShowRewardVideo(cb, null, null);
         }
-        else
+        else if (CG_MediationHandler.Instance != null)
         {
             //If not available, we just request new one
             CG_MediationHandler.Instance.RequestRewardBasedVideo();
@@ -31,6 +31,7 @@ public class VideoAdHandlerExample : MonoBehaviour
     /// <param name="onStart">On Start Event</param>
     public static void ShowRewardVideo(Action onComplete, Action onFail, Action onStart = null)
 	{
+        if (!IsRewardedVideoAvailable()) return;
         callBack = onComplete;
         failedCallback = onFail;
         CG_MediationHandler.Instance.rewardBasedVideo.OnAdRewarded += OnVideoCompleted;
@@ -50,6 +51,8 @@ public class VideoAdHandlerExample : MonoBehaviour
     {
         CG_MediationHandler.Instance.rewardBasedVideo.OnAdRewarded -= OnVideoCompleted;
         CG_MediationHandler.Instance.rewardBasedVideo.OnAdClosed -= OnVideoClosed;
+        // A video closed before its reward fails; after a reward the callbacks are already cleared.
+        OnVideoFailed(null);
 
         Debug.Log("VideAdhandler: -OnVideoCompleted");
     }

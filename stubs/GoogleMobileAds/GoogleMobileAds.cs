@@ -26,18 +26,20 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
 
         private bool loaded;
+        /// <summary>Set by a test: the viewer closes each video before its end, as a real user may.</summary>
+        public bool closedEarly;
 
         public void LoadAd(AdRequest request, string adUnitId) => loaded = true;
 
         public bool IsLoaded() => loaded;
 
-        /// <summary>Does nothing unless a video is loaded; a watched video pays its reward, then closes.</summary>
+        /// <summary>Does nothing unless a video is loaded; a video watched to its end pays its reward, then closes.</summary>
         public void Show()
         {
             if (!loaded) return;
             loaded = false;
             Debug.Log("GoogleMobileAds: rewarded video shown");
-            OnAdRewarded?.Invoke(this, new Reward());
+            if (!closedEarly) OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

@@ -41,7 +41,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void RewardedVideoRunsTheRewardCallbackOnce()
+    public void RewardedVideoRunsTheRewardCallbackOnceAndTheFailCallbackWhenClosedEarly()
     {
         var ads = New<CG_MediationHandler>();
         var videos = New<VideoAdHandler>();
@@ -50,8 +50,13 @@ public class AdsTests
         videos.ShowRewardVideo(() => rewards++);
         Assert.True(videos.IsRewardedVideoAvailable()); // requested again when the first one closed
         ads.rewardBasedVideo.Show(); // a later video shown by someone else pays nothing to this caller
-
         Assert.Equal(1, rewards);
+
+        int fails = 0;
+        ads.rewardBasedVideo = new GoogleMobileAds.Api.RewardBasedVideoAd { closedEarly = true };
+        ads.RequestRewardBasedVideo();
+        videos.ShowRewardVideo(() => rewards++, () => fails++);
+        Assert.Equal((1, 1), (rewards, fails));
     }
 
     [Fact]
@@ -69,9 +74,9 @@ public class AdsTests
     }
 
     [Fact]
-    public void ExampleHandlerRewardsOnceAndRequestsOnlyWhenAskedAgain()
+    public void ExampleHandlerRewardsOnceRequestsOnlyWhenAskedAgainAndFailsWhenClosedEarly()
     {
-        New<CG_MediationHandler>();
+        var ads = New<CG_MediationHandler>();
         int rewards = 0;
 
         VideoAdHandlerExample.ShowRewardVideo(() => rewards++);
@@ -80,6 +85,12 @@ public class AdsTests
 
         Assert.Equal(1, rewards);
         Assert.True(VideoAdHandlerExample.IsRewardedVideoAvailable());
+
+        int fails = 0;
+        ads.rewardBasedVideo = new GoogleMobileAds.Api.RewardBasedVideoAd { closedEarly = true };
+        ads.RequestRewardBasedVideo();
+        VideoAdHandlerExample.ShowRewardVideo(() => rewards++, () => fails++);
+        Assert.Equal((1, 1), (rewards, fails));
     }
 
     [Fact]
