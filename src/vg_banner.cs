@@ -79,6 +79,7 @@ public class vg_banner : MonoBehaviour {
 		Debug.Log ("Load banner for " + vg_interstitial.GBundleId);
 		WWW www = new WWW (vg_interstitial.houseadslinkbanner + "/loadbannerrec.php?load=" + start + "&bid=" + vg_interstitial.GBundleId+ "&deviceid="+UniqueIdentifier);
 		yield return www;
+		if (string.IsNullOrEmpty(www.text)) yield break;
 
 		XmlDocument doc = new XmlDocument();
 		// With no resolver, external DTDs or entities in the response are not fetched.
@@ -98,6 +99,7 @@ public class vg_banner : MonoBehaviour {
 			}
 			else{
 				WWW wwwimg = new WWW(bannerinfo [0].SelectSingleNode ("image").InnerText);
+				Texture2D oldimg = bannerimg;
 				bannerimg = new Texture2D(300, 250, TextureFormat.RGB24, false);
 				yield return wwwimg;
 
@@ -105,6 +107,8 @@ public class vg_banner : MonoBehaviour {
 				// sprite rect uses its real dimensions.
 				wwwimg.LoadImageIntoTexture(bannerimg);
 				Sprite imagespr = Sprite.Create(bannerimg, new Rect(0, 0, bannerimg.width, bannerimg.height), new Vector2(0.5f, 0.5f));
+				// The previous banner's sprite and texture are released as the new one replaces them.
+				if (instImage.sprite != null && instImage.sprite.texture == oldimg) { Destroy(instImage.sprite); Destroy(oldimg); }
 				instImage.sprite = imagespr;
 				
 				spotid = bannerinfo [0].SelectSingleNode ("spotid").InnerText;
