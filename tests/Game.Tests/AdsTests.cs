@@ -9,7 +9,7 @@ using WelbeVel.Ads.Api;
 using Xunit;
 
 /// <summary>
-/// Jobs 24 and 25: interstitial and rewarded videos through CG_MediationHandler and the Google Mobile Ads
+/// Interstitial and rewarded videos through CG_MediationHandler and the Google Mobile Ads
 /// stand-in; the ad network adapters and the HeyzapTest screen over HeyzapHandler and the Heyzap stand-in.
 /// </summary>
 public class AdsTests

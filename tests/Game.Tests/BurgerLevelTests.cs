@@ -4,7 +4,7 @@ using Xunit;
 using static LevelKit;
 
 /// <summary>
-/// Job 6: the burger shop, from the level button through customers, burgers, coins and the target to the
+/// The burger shop, from the level button through customers, burgers, coins and the target to the
 /// next level.
 /// </summary>
 public class BurgerLevelTests

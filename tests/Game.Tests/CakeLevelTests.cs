@@ -3,7 +3,7 @@ using Xunit;
 using static LevelKit;
 
 /// <summary>
-/// Job 7: the cake level as its scene joins it. The level select starts it, customers walk in, cakes
+/// The cake level as its scene joins it. The level select starts it, customers walk in, cakes
 /// (two buns baked under the lid, then layered on the plate) and cups are made with the drag handlers
 /// and served, table coins pay toward the target, the level ends and the next level opens.
 /// </summary>

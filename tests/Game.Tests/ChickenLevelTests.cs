@@ -4,7 +4,7 @@ using Xunit;
 using static LevelKit;
 
 /// <summary>
-/// Job 8: the chicken level as its scene joins it. The level select starts it, customers walk in,
+/// The chicken level as its scene joins it. The level select starts it, customers walk in,
 /// chicken pieces are grilled and plated and legs fried into their cup with the drag handlers and
 /// served, table coins pay toward the target, the level ends and the next level opens.
 /// </summary>

@@ -5,7 +5,7 @@ using static LevelKit;
 using Random = UnityEngine.Random;
 
 /// <summary>
-/// Job 12: the churros level, from its level panel through an order made with bowl, machine, fryer, plate
+/// The churros level, from its level panel through an order made with bowl, machine, fryer, plate
 /// and sauce, served for points, to level complete and the next level.
 /// </summary>
 public class ChurrosTests

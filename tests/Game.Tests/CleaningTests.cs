@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using Xunit;
 
 /// <summary>
-/// Jobs 14 to 16: the grooming stage (CleaningManager), the cleaning scene (CleanControl) and a single
+/// The grooming stage (CleaningManager), the cleaning scene (CleanControl) and a single
 /// cleaning tool (CleanToolControl), played with a player's drags; items dropped off their targets, tools
 /// out of their turn, the zoom tool's patches, scrubbing on after a bar is full and a shampoo tube dropped
 /// away from the head.

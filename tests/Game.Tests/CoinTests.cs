@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 13: a served coin flying to the counter, and the counter's label for gains and losses.
+/// A served coin flying to the counter, and the counter's label for gains and losses.
 /// </summary>
 public class CoinTests
 {

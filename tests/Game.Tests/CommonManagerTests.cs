@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 29: CommonManager's helpers (random orders, sized sprites, spawned items and money, the coin balance,
+/// CommonManager's helpers (random orders, sized sprites, spawned items and money, the coin balance,
 /// the dress-up prop panel's button stack) and Int32Converter, each computing what its comment says.
 /// </summary>
 public class CommonManagerTests

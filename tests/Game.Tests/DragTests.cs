@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 18 to 21: the drag mini-games. Objects dropped on their own targets, a tool that carries items to a
+/// The drag mini-games. Objects dropped on their own targets, a tool that carries items to a
 /// target, a tool that fills slots in order, and the simple drag steps (pieces, groups, model parts, feeding).
 /// </summary>
 public class DragTests

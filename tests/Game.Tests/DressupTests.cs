@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 17: the dress-up level, its props panel filled page by page, props dropped on the model, a
+/// The dress-up level, its props panel filled page by page, props dropped on the model, a
 /// reward-locked prop unlocked by a rewarded video (VideoAdsManager → VideoAdHandler → CG_MediationHandler →
 /// the Google Mobile Ads stand-in) and the level finished; a video that cannot show, props dropped off the
 /// model, a click-only prop, and the look carried to the next scene.

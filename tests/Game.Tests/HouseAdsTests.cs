@@ -7,7 +7,7 @@ using WelbeVel.HouseAds.Api;
 using Xunit;
 
 /// <summary>
-/// Job 27: vg_banner against the house-ads stand-in server on this machine; MoreGames and BannerItem links.
+/// vg_banner against the house-ads stand-in server on this machine; MoreGames and BannerItem links.
 /// </summary>
 public class HouseAdsTests : IDisposable
 {

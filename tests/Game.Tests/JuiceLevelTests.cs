@@ -3,7 +3,7 @@ using Xunit;
 using static LevelKit;
 
 /// <summary>
-/// Job 9: the juice level started from level select, customers served with juices made in the jar,
+/// The juice level started from level select, customers served with juices made in the jar,
 /// their coins toward the target, the level-complete panel and the next level; a wrong juice and a
 /// customer who waits too long.
 /// </summary>

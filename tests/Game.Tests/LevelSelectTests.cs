@@ -5,7 +5,7 @@ using UnityEngine.Events;
 using Xunit;
 
 /// <summary>
-/// Job 5: the level-select popup of a shop level, its locks and buttons kept in a per-mode saved string.
+/// The level-select popup of a shop level, its locks and buttons kept in a per-mode saved string.
 /// </summary>
 public class LevelSelectTests
 {

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-3: the home screen's title, the menu loading a level, and reloading the active scene.
+/// The home screen's title, the menu loading a level, and reloading the active scene.
 /// </summary>
 public class MenuTests
 {

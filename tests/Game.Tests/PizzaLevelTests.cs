@@ -4,7 +4,7 @@ using Xunit;
 using static LevelKit;
 
 /// <summary>
-/// Job 10: the pizza shop, from the level button through topped, baked, sauced and served pizzas, coins
+/// The pizza shop, from the level button through topped, baked, sauced and served pizzas, coins
 /// and the target to the next level.
 /// </summary>
 public class PizzaLevelTests

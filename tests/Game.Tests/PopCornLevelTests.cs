@@ -3,7 +3,7 @@ using Xunit;
 using static LevelKit;
 
 /// <summary>
-/// Job 11: the popcorn level started from level select, customers served popcorn and fries, their
+/// The popcorn level started from level select, customers served popcorn and fries, their
 /// coins toward the target, the level-complete panel and the next level; items not ready or not
 /// ordered, and a customer who waits too long.
 /// </summary>

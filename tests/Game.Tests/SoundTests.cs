@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 4: AudioManager's own calls, the one persistent copy, and SettingsManager's calls reaching its sources.
+/// AudioManager's own calls, the one persistent copy, and SettingsManager's calls reaching its sources.
 /// </summary>
 public class SoundTests
 {

@@ -6,7 +6,7 @@ using WelbeVel.HouseAds.Api;
 using Xunit;
 
 /// <summary>
-/// Job 22: the small visuals. A customer's eyes blinking, the persistent flower effect, the particle
+/// The small visuals. A customer's eyes blinking, the persistent flower effect, the particle
 /// sorting layer and the house ad's pulsing scale.
 /// </summary>
 public class VisualsTests

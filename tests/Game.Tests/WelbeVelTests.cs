@@ -18,7 +18,7 @@ using WelbeVel.LoadingScreen.Api;
 using Xunit;
 
 /// <summary>
-/// Jobs 23 (scene switching), 25 (AdHandlerDebugger), 26 (analytics) and 28 (common library), through the
+/// Scene switching, AdHandlerDebugger, analytics and the common library, through the
 /// handlers of WelbeVelManager as a scene joins them. The manager's statics live for the whole run.
 /// </summary>
 public class WelbeVelTests
@@ -67,7 +67,7 @@ public class WelbeVelTests
 
     static SwitchScene SwitchSceneInScene() => TestKit.Obj("SwitchScene").AddComponent<SwitchScene>();
 
-    // ---- Job 23: scene switching ----
+    // ---- scene switching ----
 
     [Fact]
     public void SwitchSceneLoadsThroughTheNullLoadingScreen()
@@ -237,7 +237,7 @@ public class WelbeVelTests
         Assert.Equal(new[] { "LogScreen: Home" }, Hits);
     }
 
-    // ---- Job 25: AdHandlerDebugger; the null handler ----
+    // ---- AdHandlerDebugger; the null handler ----
 
     [Fact]
     public void AdHandlerDebuggerLogsEveryEventOfTheManagersHandler()
@@ -274,7 +274,7 @@ public class WelbeVelTests
         Assert.Equal(new[] { "closed", "failed", "closed", "failed" }, calls);
     }
 
-    // ---- Job 26: analytics ----
+    // ---- analytics ----
 
     [Fact]
     public void AnalyticsSessionStartsAndStopsThroughGoogleAnalytics()
@@ -327,7 +327,7 @@ public class WelbeVelTests
         Assert.Equal(new[] { "LogException: boom, True", "LogSocial: net, like, page", "LogScreen: Menu" }, Hits);
     }
 
-    // ---- Job 28: common library ----
+    // ---- common library ----
 
     class Command : ICommand
     {
