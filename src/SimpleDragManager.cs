@@ -310,7 +310,7 @@ public class SimpleDragManager : MonoBehaviour
 
     public void EndDragGroup()
     {
-        bool flag = false;
+        bool isPlaced = false;
 
         for (int i = 0; i < curGroupEndObjs.Length; i++)
         {
@@ -320,7 +320,7 @@ public class SimpleDragManager : MonoBehaviour
             // group; filled slots are skipped.
             if (dist < hitValue && !isCurGroupObjPlaced[i])
             {
-                flag = true;
+                isPlaced = true;
                 isCurGroupObjPlaced[i] = true;
 
                 if (curGId == 0)
@@ -354,7 +354,7 @@ public class SimpleDragManager : MonoBehaviour
             }
         }
 
-        if (!flag)
+        if (!isPlaced)
         {
             curObj.setAlpha(1f);
         }
