@@ -249,7 +249,7 @@ public class CleanToolControl : MonoBehaviour
 
     void ProgressEndCheck()
     {
-        // As in the manager, 98% counts as done.
+        // As in CleaningManager, 98% counts as done.
         if (scaleVal >= 0.98f)
         {
             if (curID == 0)

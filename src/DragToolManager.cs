@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 
 /// <summary>
-/// Same pickup-and-drop flow as above, but the tool and its hit point come from an ObjManager; each
+/// Same pickup-and-drop flow as DragAndDropWithToolManager, but the tool and its hit point come from an ObjManager; each
 /// drop fills the next endItems slot.
 /// </summary>
 public class DragToolManager: MonoBehaviour 
