@@ -786,14 +786,12 @@ public class PizzaLevel : MonoBehaviour
 	private void reEnter(int n)
 	{
 		charOnScreen[n] = -1;
-		int rand = 0;
-		rand = n;
-		if(charOnScreen[rand] == -1)
+		if(charOnScreen[n] == -1)
 		{
 			if(target < curTarget)
 			{
-				charOnScreen[rand] = 1;
-				moveCharToScreen(rand);
+				charOnScreen[n] = 1;
+				moveCharToScreen(n);
 			}
 			else {
 				if(charOnScreen[0] == -1 && charOnScreen[1] == -1)
