@@ -1405,7 +1405,7 @@ public class CakeLevel : MonoBehaviour
         else
         {
            
-            Invoke("showDustbinGuide", 0.3f);;
+            Invoke("showDustbinGuide", 0.3f);
 
         }
     }
@@ -1509,7 +1509,7 @@ public class CakeLevel : MonoBehaviour
         }
         else
         {
-            Invoke("showDustbinGuide", 0.3f);;
+            Invoke("showDustbinGuide", 0.3f);
         }
     }
 
