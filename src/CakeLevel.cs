@@ -1117,9 +1117,7 @@ public class CakeLevel : MonoBehaviour
             }
         }
 
-        int nn = n;
-
-        if (charOnScreen[nn] == -1)
+        if (charOnScreen[n] == -1)
         {
             print("3333333333333");
 
@@ -1128,8 +1126,8 @@ public class CakeLevel : MonoBehaviour
             if (target < curTarget)
             {
                 print("4444444444444");
-                charOnScreen[nn] = 1;
-                moveCharToScreen(nn);
+                charOnScreen[n] = 1;
+                moveCharToScreen(n);
             }
 
             //win check
