@@ -779,11 +779,10 @@ characters [n].SetSprite(charSpr [randCharSprArr[charCount]], 100f,true);
 	void reEnter(int n)
 	{
 		charOnScreen[n] = -1;
-		int n2 = n;
-		if (charOnScreen[n2] == -1) {
+		if (charOnScreen[n] == -1) {
 			if (target < curTarget) {
-				charOnScreen[n2] = 1;	
-				moveCharToScreen(n2);
+				charOnScreen[n] = 1;	
+				moveCharToScreen(n);
 			} else if (charOnScreen [0] == -1 && charOnScreen [1] == -1) {
 				targetMngr.LevelEndCheck ();
 				showLevelComplete ();
