@@ -916,13 +916,13 @@ characters [n].SetSprite(charSpr [randCharSprArr[charCount]], 100f,true);
 	/// </summary>
 	private void checkPizza(int charID,int plateID)
 	{
-		int temp = 0;
+		int correctPoints = 0;
 		if (plateID == 0) {
 			if (charID == 0) {
 			for (int a = 0; a < MaxTopping; a++) {
 				for (int b = 0; b < MaxTopping; b++) {
 					if (Order1 [a] == pizzaDesign1 [b]) {
-						temp++;
+						correctPoints++;
 					}
 				}
 			}
@@ -930,7 +930,7 @@ characters [n].SetSprite(charSpr [randCharSprArr[charCount]], 100f,true);
 				for (int a = 0; a < MaxTopping; a++) {
 				for (int b = 0; b < MaxTopping; b++) {
 					if (Order2 [a] == pizzaDesign1 [b]) {
-						temp++;
+						correctPoints++;
 					}
 				}
 			} 
@@ -940,7 +940,7 @@ characters [n].SetSprite(charSpr [randCharSprArr[charCount]], 100f,true);
 			for (int a = 0; a < MaxTopping; a++) {
 				for (int b = 0; b < MaxTopping; b++) {
 					if (Order1 [a] == pizzaDesign2 [b]) {
-						temp++;
+						correctPoints++;
 					}
 				}
 			}
@@ -948,13 +948,13 @@ characters [n].SetSprite(charSpr [randCharSprArr[charCount]], 100f,true);
 				for (int a = 0; a < MaxTopping; a++) {
 				for (int b = 0; b < MaxTopping; b++) {
 					if (Order2 [a] == pizzaDesign2 [b]) {
-						temp++;
+						correctPoints++;
 					}
 				}
 			}
 			}
 		}
-		if (temp >= MaxTopping) {
+		if (correctPoints >= MaxTopping) {
 			characters [charID].PlayRewardParticle ();
 			characterExit (charID);
 			isGuideMode = false;
