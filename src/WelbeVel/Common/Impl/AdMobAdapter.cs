@@ -46,11 +46,11 @@ namespace WelbeVel.Common.Impl
 
             // The count includes the null service, so more than one entry means at least one other
             // option exists.
-            int nonNullOptions = _types.Count;
+            int optionCount = _types.Count;
 
             var nullId = GetNullIdentifier();
 
-            if (nonNullOptions > 1)
+            if (optionCount > 1)
             {
                 // description must not be null, since Equals is called on it. "default" and ""
                 // stop at the first non-null key in _types order, and a key stops at itself. Any
