@@ -228,10 +228,10 @@ public class HeyzapTest : MonoBehaviour
 
         if (_available.Count >= _limit)
         {
-            GameObject gameObject = _available.Dequeue();
-            gameObject.SetActive(false);
-            gameObject.transform.SetParent(transform);
-            _pool.Enqueue(gameObject);
+            GameObject oldestLabel = _available.Dequeue();
+            oldestLabel.SetActive(false);
+            oldestLabel.transform.SetParent(transform);
+            _pool.Enqueue(oldestLabel);
         }
 
         if (gm != null)
