@@ -329,8 +329,8 @@ public class CommonManager: MonoBehaviour
 		
 		for(int i = 1; i<Btns.Length; i++)
 		{	
-			float import = Btns[i-1].GetComponent<RectTransform>().anchoredPosition.y - (Btns[i-1].GetComponent<RectTransform>().rect.height/2 + btnSpace + Btns[i].GetComponent<RectTransform>().rect.height/2);
-			Btns[i].transform.localPosition = new Vector3(0f, import, 0f);
+			float posY = Btns[i-1].GetComponent<RectTransform>().anchoredPosition.y - (Btns[i-1].GetComponent<RectTransform>().rect.height/2 + btnSpace + Btns[i].GetComponent<RectTransform>().rect.height/2);
+			Btns[i].transform.localPosition = new Vector3(0f, posY, 0f);
 			
 		}
 		
