@@ -15,8 +15,7 @@ namespace WelbeVel.Ads.Debugging
                /// </summary>
                void Start()
         {
-            var ad = WelbeVelManager.Advertisement;
-            var adHandler = ad.AdHandler;
+            var adHandler = WelbeVelManager.Advertisement.AdHandler;
             SubscribeBannerEvents(adHandler);
             SubscribeInterstitialEvents(adHandler);
             SubscribeRewardedVideoEvents(adHandler);
