@@ -755,8 +755,7 @@ public class JuiceLevel : MonoBehaviour {
             {
                 for (int i = 0; i < Glass.Length; i++)
                 {
-                    var v =  jarHit.CheckHit(GlassHit[i],0.5f,1);
-                    if (v)
+                    if (jarHit.CheckHit(GlassHit[i],0.5f,1))
                     {
                         glassJuice[i].SetActive(true);
                         print("i values--->"+i);
