@@ -653,28 +653,28 @@ public class JuiceLevel : MonoBehaviour {
     void showPopup(int n)
     {
         // The fruit is 0 to 5 and the glass is 0 to 2; the int overload excludes the upper bound.
-        int v1 = UnityEngine.Random.Range(0, 6);
-        if (v1 == 6)
+        int fruit = UnityEngine.Random.Range(0, 6);
+        if (fruit == 6)
         {
-            v1 = 5;
+            fruit = 5;
         }
-        int v2 = UnityEngine.Random.Range(0, 3);
-        if (v2 == 3)
+        int glass = UnityEngine.Random.Range(0, 3);
+        if (glass == 3)
         {
-            v2 = 2;
+            glass = 2;
         }
         
         if (MaxTopping == 2)
         {
             if (n == 0)
             {
-                Order1[0] = v1; 
-                Order1[1] = v2;
+                Order1[0] = fruit; 
+                Order1[1] = glass;
             }
             else if (n == 1)
             {
-                Order2[0] = v1;
-                Order2[1] = v2;
+                Order2[0] = fruit;
+                Order2[1] = glass;
             }
         }
         if (n == 0)
