@@ -620,13 +620,12 @@ public class JuiceLevel : MonoBehaviour {
     void reEnter(int n)
     {
         charOnScreen[n] = -1;
-        int n1 = n;
-        if (charOnScreen[n1] == -1)
+        if (charOnScreen[n] == -1)
         {
             if (target < curTarget)
             {
-                charOnScreen[n1] = 1;
-                moveCharToScreen(n1);
+                charOnScreen[n] = 1;
+                moveCharToScreen(n);
             }
           
         else
