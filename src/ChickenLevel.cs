@@ -581,11 +581,10 @@ public class ChickenLevel : MonoBehaviour {
 			charOnScreen [n] = -1;
 		}
 
-		int rand = n;
-		if (charOnScreen [rand] == -1) {
+		if (charOnScreen [n] == -1) {
 			if (target < curTarget) {
-				charOnScreen [rand] = 1;
-				moveCharToScreen (rand);
+				charOnScreen [n] = 1;
+				moveCharToScreen (n);
 				// Once the second guided customer is served, slot 0 is brought back one time only,
 				// unless a customer still sits there; isOneMove stops this from repeating.
 				if (isSecondCharacter && n == 1 && !isOneMove && charOnScreen [0] != 1) {
