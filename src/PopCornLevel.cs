@@ -571,13 +571,12 @@ public class PopCornLevel : MonoBehaviour
     {
         charOnScreen[n] = -1;
         
-        var rand = n;
-        if (charOnScreen[rand] == -1)
+        if (charOnScreen[n] == -1)
         {
             if (target < _curTarget)
             {
-                charOnScreen[rand] = 1;
-                moveCharToScreen(rand);
+                charOnScreen[n] = 1;
+                moveCharToScreen(n);
             }
             else if (charOnScreen[0] == -1 && charOnScreen[1] == -1)
             {
