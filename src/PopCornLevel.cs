@@ -137,7 +137,7 @@ public class PopCornLevel : MonoBehaviour
 
         charCount = 0;
         LevelPop.SetActive(true);
-        ExtensionMethods.GenerateRandArray(randCharSprArr, 4);
+        randCharSprArr.GenerateRandArray(4);
     }
 
     /// <summary>
@@ -154,7 +154,7 @@ public class PopCornLevel : MonoBehaviour
         TargetTxt.text = _curTarget.ToString();
         coinTxt.text = PlayerPrefs.GetInt("CoinCount", 0).ToString();
 
-        ExtensionMethods.SetScale(Bar, 1f, 1f, 1f);
+        Bar.SetScale(1f, 1f, 1f);
 
         //Character Popup UI ==========================================
         curCharPopup = new GameObject[2];
@@ -241,10 +241,10 @@ public class PopCornLevel : MonoBehaviour
 
     public void beginDragItems(GameObject obj)
     {
-        ExtensionMethods.HideHand(hand);
+        hand.HideHand();
         _curObj = obj;
         _curDragID = int.Parse(obj.name.Split('-')[0]);
-        _pos = ExtensionMethods.GetPosition(_curObj);
+        _pos = _curObj.GetPosition();
     }
 
     /// <summary>
@@ -254,10 +254,10 @@ public class PopCornLevel : MonoBehaviour
     public void onDragItems()
     {
         if (_curDragID == 0)
-            if (isPop) ExtensionMethods.getMousePosition(_curObj);
+            if (isPop) _curObj.getMousePosition();
         if (_curDragID == 1)
-            if (isFry) ExtensionMethods.getMousePosition(_curObj);
-        if (_curDragID != 0 && _curDragID != 1) ExtensionMethods.getMousePosition(_curObj);
+            if (isFry) _curObj.getMousePosition();
+        if (_curDragID != 0 && _curDragID != 1) _curObj.getMousePosition();
     }
 
     /// <summary>
@@ -268,7 +268,7 @@ public class PopCornLevel : MonoBehaviour
     {
         for (var i = 0; i < characters.Length; i++)
         {
-            dist = ExtensionMethods.getDistance(_curObj, characters[i]);
+            dist = _curObj.getDistance(characters[i]);
             if (dist < 2)
             {
                 checkFood(i);
@@ -276,7 +276,7 @@ public class PopCornLevel : MonoBehaviour
             }
         }
 
-        ExtensionMethods.SetPosition(_curObj, _pos);
+        _curObj.SetPosition(_pos);
     }
 
     /// <summary>
@@ -298,19 +298,19 @@ public class PopCornLevel : MonoBehaviour
                     _settingsMngr.RevealSnd();
                     if (_curDragID == 1)
                     {
-                        ExtensionMethods.SetSprite(fry, frySpr[0], 100, true);
-                        ExtensionMethods.PlayRewardParticle(fry);
+                        fry.SetSprite(frySpr[0], 100, true);
+                        fry.PlayRewardParticle();
                         isFry = false;
                     }
 
                     if (_curDragID == 0)
                     {
-                        ExtensionMethods.SetSprite(popcorn, popSpr[0], 100, true);
-                        ExtensionMethods.PlayRewardParticle(popcorn);
+                        popcorn.SetSprite(popSpr[0], 100, true);
+                        popcorn.PlayRewardParticle();
                         isPop = false;
                         if (!isFirst)
                         {
-                            ExtensionMethods.arrowhandAnim(hand, plate, fryer, 1);
+                            hand.arrowhandAnim(plate, fryer, 1);
                         }
                     }
 
@@ -330,7 +330,7 @@ public class PopCornLevel : MonoBehaviour
             if (tickc >= _maxTopping)
             {
                 characterExit(n);
-                ExtensionMethods.PlayRewardParticle(characters[n]);
+                characters[n].PlayRewardParticle();
                 _settingsMngr.RevealSnd();
                 for (var i = 0; i < Design1.Length; i++)
                 {
@@ -357,20 +357,20 @@ public class PopCornLevel : MonoBehaviour
                 Design2[i] = 5;
                 if (_curDragID == 1)
                 {
-                    ExtensionMethods.SetSprite(fry, frySpr[0], 100, true);
-                    ExtensionMethods.PlayRewardParticle(fry);
+                    fry.SetSprite(frySpr[0], 100, true);
+                    fry.PlayRewardParticle();
                     isFry = false;
                 }
                     
 
                 if (_curDragID == 0)
                 {
-                    ExtensionMethods.SetSprite(popcorn, popSpr[0], 100, true);
-                    ExtensionMethods.PlayRewardParticle(popcorn);
+                    popcorn.SetSprite(popSpr[0], 100, true);
+                    popcorn.PlayRewardParticle();
                     isPop = false;
                     if (!isFirst)
                     {
-                        ExtensionMethods.arrowhandAnim(hand, plate, fryer, 1);
+                        hand.arrowhandAnim(plate, fryer, 1);
                     }
                 }
 
@@ -390,7 +390,7 @@ public class PopCornLevel : MonoBehaviour
             {
                 _settingsMngr.RevealSnd();
                 characterExit(n);
-                ExtensionMethods.PlayRewardParticle(characters[n]);
+                characters[n].PlayRewardParticle();
                 for (var i = 0; i < Design2.Length; i++)
                 {
                     Design2[i] = -1;
@@ -413,7 +413,7 @@ public class PopCornLevel : MonoBehaviour
 
     public void onDragFryItems()
     {
-        ExtensionMethods.getMousePosition(_curObj);
+        _curObj.getMousePosition();
     }
 
     /// <summary>
@@ -424,10 +424,10 @@ public class PopCornLevel : MonoBehaviour
     {
         if (_curDragID == 0)
         {
-            dist = ExtensionMethods.getDistance(_curObj, fryer);
+            dist = _curObj.getDistance(fryer);
             if (dist < 2)
             {
-                ExtensionMethods.SetSprite(fryer, fryerSpr[1], 100, true);
+                fryer.SetSprite(fryerSpr[1], 100, true);
                 fryerCook.SetActive(true);
                 startCook(fryerCook);
             }
@@ -435,27 +435,27 @@ public class PopCornLevel : MonoBehaviour
 
         if (_curDragID == 1)
         {
-            dist = ExtensionMethods.getDistance(_curObj, fry);
+            dist = _curObj.getDistance(fry);
             // isCooked is set by stopCooking, so fries can't be plated while the loader bar is
             // still running.
             if (dist < 2 && isCooked)
             {
                 fryerCook.SetActive(false);
-                ExtensionMethods.SetSprite(fry, frySpr[1], 100, true);
+                fry.SetSprite(frySpr[1], 100, true);
                 isFry = true;
                 _settingsMngr.DropSnd();
-                ExtensionMethods.EnableDrag(fryer, false);
+                fryer.EnableDrag(false);
                 if (!isFirst)
                 {
                     // In guide mode the hand points at whichever seat is occupied, checking seat 0
                     // first.
                     if(charOnScreen[0] != -1)
                     {
-                        ExtensionMethods.arrowhandAnim(hand, fry, characters[0], 1);
+                        hand.arrowhandAnim(fry, characters[0], 1);
                     }
                     else
                     {
-                        ExtensionMethods.arrowhandAnim(hand, fry, characters[1], 1);
+                        hand.arrowhandAnim(fry, characters[1], 1);
                     }
 
                     isFirst = true;
@@ -463,7 +463,7 @@ public class PopCornLevel : MonoBehaviour
             }
         }
 
-        ExtensionMethods.SetPosition(_curObj, _pos);
+        _curObj.SetPosition(_pos);
     }
 
     /// <summary>
@@ -473,10 +473,10 @@ public class PopCornLevel : MonoBehaviour
     private void startCook(GameObject obj)
     {
         Loader.SetActive(true);
-        ExtensionMethods.SetScale(Bar, 0F, 1, 1);
-        ExtensionMethods.scaleTo(Bar, 1, 1, 1, 5F, gameObject, "stopCooking");
+        Bar.SetScale(0F, 1, 1);
+        Bar.scaleTo(1, 1, 1, 5F, gameObject, "stopCooking");
         obj.gameObject.SetActive(true);
-        ExtensionMethods.FadeTo(obj.gameObject, 0F, 1F, 5F);
+        obj.gameObject.FadeTo(0F, 1F, 5F);
 
         _settingsMngr.PlayParticleSnd(2);
     }
@@ -486,11 +486,11 @@ public class PopCornLevel : MonoBehaviour
         _settingsMngr.StopSounds();
         Loader.SetActive(false);
         isCooked = true;
-        ExtensionMethods.EnableDrag(fryer, true);
-        ExtensionMethods.SetSprite(fryer, fryerSpr[0], 100, true);
+        fryer.EnableDrag(true);
+        fryer.SetSprite(fryerSpr[0], 100, true);
         if (!isFirst)
         {
-            ExtensionMethods.arrowhandAnim(hand, fryer, fry, 1);
+            hand.arrowhandAnim(fryer, fry, 1);
         }
     }
 
@@ -529,19 +529,19 @@ public class PopCornLevel : MonoBehaviour
     {
         if (charCount < 4)
         {
-            ExtensionMethods.SetSprite(characters[n], charSpr[randCharSprArr[charCount]], 100, true);
+            characters[n].SetSprite(charSpr[randCharSprArr[charCount]], 100, true);
             CharEye[n].SetMySprite(randCharSprArr[charCount]);
             charCount++;
         }
         else
         {
             charCount = 0;
-            ExtensionMethods.SetSprite(characters[n], charSpr[randCharSprArr[charCount]], 100, true);
+            characters[n].SetSprite(charSpr[randCharSprArr[charCount]], 100, true);
             CharEye[n].SetMySprite(randCharSprArr[charCount]);
             charCount++;
         }
         
-        ExtensionMethods.moveTo(characters[n], CharStartPos[n], CharEndPos[n], 2, gameObject, "showPopup", n);
+        characters[n].moveTo(CharStartPos[n], CharEndPos[n], 2, gameObject, "showPopup", n);
     }
 
     /// <summary>
@@ -560,7 +560,7 @@ public class PopCornLevel : MonoBehaviour
             design[i] = -1;
             ticks[i].SetActive(false);
         }
-        ExtensionMethods.moveTo(characters[n], CharEndPos[n], CharStartPos[n], 2, gameObject, "reEnter", n);
+        characters[n].moveTo(CharEndPos[n], CharStartPos[n], 2, gameObject, "reEnter", n);
     }
 
     /// <summary>
@@ -590,7 +590,7 @@ public class PopCornLevel : MonoBehaviour
     {
         target += coinPerCustomer[_curLevel];
         _settingsMngr.RevealSnd();
-        ExtensionMethods.PlayRewardParticle(coinTxt.gameObject);
+        coinTxt.gameObject.PlayRewardParticle();
     }
 
     /// <summary>
@@ -649,20 +649,20 @@ public class PopCornLevel : MonoBehaviour
 
         if (n == 0)
             for (var i = 0; i < _maxTopping; i++)
-                ExtensionMethods.SetSprite(popup1Topping[i], popToppingSpr[Order1[i]], 100, true);
+                popup1Topping[i].SetSprite(popToppingSpr[Order1[i]], 100, true);
         else if (n == 1)
             for (var i = 0; i < _maxTopping; i++)
-                ExtensionMethods.SetSprite(popup2Topping[i], popToppingSpr[Order2[i]], 100, true);
+                popup2Topping[i].SetSprite(popToppingSpr[Order2[i]], 100, true);
         
         charPopup[n].SetActive(true);
         curCharPopup[n].SetActive(true);
         //guideMode
-        if (isGuideMode && !isFirst) ExtensionMethods.arrowhandAnim(hand, spoon, Machine, 1.5f);
+        if (isGuideMode && !isFirst) hand.arrowhandAnim(spoon, Machine, 1.5f);
 
-        ExtensionMethods.SetScale(popBar[n], 1);
+        popBar[n].SetScale(1);
         // The popup bar shrinks to zero over the level's popupTime; if it reaches zero,
         // characterExit sends the customer away unserved.
-        ExtensionMethods.scaleTo(popBar[n], 0, 1, 1, popupTime[_curLevel], gameObject, "characterExit", n);
+        popBar[n].scaleTo(0, 1, 1, popupTime[_curLevel], gameObject, "characterExit", n);
     }
 
     #endregion
@@ -671,9 +671,9 @@ public class PopCornLevel : MonoBehaviour
 
     public void beginDragTool(GameObject obj)
     {
-        ExtensionMethods.HideHand(hand);
+        hand.HideHand();
         _curObj = obj;
-        _pos = ExtensionMethods.GetPosition(_curObj);
+        _pos = _curObj.GetPosition();
     }
 
     /// <summary>
@@ -682,20 +682,20 @@ public class PopCornLevel : MonoBehaviour
     /// </summary>
     public void onDragTool()
     {
-        ExtensionMethods.getMousePosition(_curObj);
+        _curObj.getMousePosition();
         if (!isCatched)
         {
-            dist = ExtensionMethods.getDistance(_curObj, Machine);
+            dist = _curObj.getDistance(Machine);
             if (dist < 1)
             {
                 isCatched = true;
                 _settingsMngr.DropSnd();
                 if (!isFirst)
                 {
-                    ExtensionMethods.arrowhandAnim(hand, Machine, popcorn, 1);
+                    hand.arrowhandAnim(Machine, popcorn, 1);
                 }
 
-                ExtensionMethods.SetSprite(spoon, spoonSpr[1], 100, true);
+                spoon.SetSprite(spoonSpr[1], 100, true);
             }
         }
     }
@@ -708,29 +708,29 @@ public class PopCornLevel : MonoBehaviour
     {
         if (isCatched)
         {
-            dist = ExtensionMethods.getDistance(spoon, popcorn);
-            ExtensionMethods.HideHand(hand);
+            dist = spoon.getDistance(popcorn);
+            hand.HideHand();
             if (dist < 1.5f)
             {
                 isCatched = false;
-                ExtensionMethods.SetSprite(spoon, spoonSpr[0], 100, true);
-                ExtensionMethods.SetPosition(_curObj, _pos);
-                ExtensionMethods.SetSprite(popcorn, popSpr[1], 100, true);
+                spoon.SetSprite(spoonSpr[0], 100, true);
+                _curObj.SetPosition(_pos);
+                popcorn.SetSprite(popSpr[1], 100, true);
                 isPop = true;
                 _settingsMngr.DropSnd();
                 if (!isFirst)
                 {
-                    ExtensionMethods.arrowhandAnim(hand, popcorn, characters[0], 1);
+                    hand.arrowhandAnim(popcorn, characters[0], 1);
                 }
             }
             else
             {
-                ExtensionMethods.SetPosition(_curObj, _pos);
+                _curObj.SetPosition(_pos);
             }
         }
         else
         {
-            ExtensionMethods.SetPosition(_curObj, _pos);
+            _curObj.SetPosition(_pos);
         }
     }
 

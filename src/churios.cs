@@ -305,7 +305,7 @@ public class churios : MonoBehaviour
         machinetop[f].SetActive(false);
         if (!mixtureBowlEnable)
         {
-            ExtensionMethods.EnableDrag(MixtureBowl, false);
+            MixtureBowl.EnableDrag(false);
         }
         if (guidecount == 0)
         {
